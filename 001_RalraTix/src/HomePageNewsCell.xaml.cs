@@ -1,0 +1,26 @@
+using System;
+
+using Xamarin.Forms;
+
+namespace RalraTix
+{
+	public partial class HomePageNewsCell : ViewCell
+	{
+		public HomePageNewsCell()
+		{
+            // Row heights per platform, in order: iOS 70, Android 75, Windows Phone 40.
+            Height = Device.OnPlatform<int>(70, 75, 40);
+            InitializeComponent();
+        }
+
+        private void TapGestureRecognizer_OnTapped(object sender, EventArgs e)
+        {
+            var htmlWebViewSource = BindingContext as NewsItemViewModel;
+            // Items without a link ignore the tap.
+            if (!string.IsNullOrEmpty(htmlWebViewSource.LinkedUrl))
+            {
+                Device.OpenUri(new Uri(htmlWebViewSource.LinkedUrl));
+            }
+        }
+	}
+}

@@ -1,0 +1,21 @@
+using Prism.Navigation;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace RalraTix.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MainMasterDetailPage : MasterDetailPage, IMasterDetailPageOptions
+    {
+        public MainMasterDetailPage()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+        }
+
+        /// <summary>
+        /// Read by Prism after each navigation; returning false keeps the menu closed on tablets.
+        /// </summary>
+        public bool IsPresentedAfterNavigation => !(Device.Idiom == TargetIdiom.Tablet);
+    }
+}

@@ -1,0 +1,26 @@
+using RalraTix.Common.Models;
+using System.Collections.Generic;
+
+namespace RalraTix.Fake.Data
+{
+    /// <summary>
+    /// The property name says alerts, but it returns Job items.
+    /// </summary>
+    public static class FakeJobData
+    {
+        public static List<Job> Alerts
+        {
+            get
+            {
+                var items = new List<Job>();
+                // This single Job has no values set, so every field keeps its default.
+                items.Add(new Job
+                {
+                    
+                });
+                return items;
+            }
+        }
+
+    }
+}
