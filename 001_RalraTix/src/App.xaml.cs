@@ -43,9 +43,9 @@ namespace RalraTix
 
             UnityResolver.Instance.RegisterInstance<INavigationService>(NavigationService);
 
-            // A stored SessionId marks a returning user; only the key's presence is checked, not
+            // A stored Username marks a returning user; only the key's presence is checked, not
             // its value.
-            if (Application.Current.Properties.ContainsKey(AppProperty.SessionId.ToString()))
+            if (Application.Current.Properties.ContainsKey(AppProperty.Username.ToString()))
             {
                 AutoLogin();
             }
@@ -62,14 +62,14 @@ namespace RalraTix
         {
             try
             {
-                // SessionId and SessionPassword are both read from stored properties, so a missing
-                // SessionPassword key throws here and ends in the alert below.
+                // Username and Password are both read from stored properties, so a missing
+                // Password key throws here and ends in the alert below.
                 await
                    NavigationService.NavigateAsync("LogInPage", new NavigationParameters
                    {
-                       {CommonNavigationParameterName.ParameterName.ToString() , LogInPageViewModel.NavigationParameterName.AutoLogin},
-                       {AppProperty.SessionId.ToString(),(string) Application.Current.Properties[AppProperty.SessionId.ToString()]},
-                       {AppProperty.SessionPassword.ToString(),(string) Application.Current.Properties[AppProperty.SessionPassword.ToString()]}
+                       {CommonNavigationParameterName.PageAction.ToString() , LogInPageViewModel.NavigationParameterName.AutoLogin},
+                       {AppProperty.Username.ToString(),(string) Application.Current.Properties[AppProperty.Username.ToString()]},
+                       {AppProperty.Password.ToString(),(string) Application.Current.Properties[AppProperty.Password.ToString()]}
                    });
             }
             catch (System.Exception ex)

@@ -269,8 +269,8 @@ namespace RalraTix
         {
             // Reloads when the caller asks for GetData or when returning by back navigation, so
             // edits made on the details page show up here.
-            if ((parameters.ContainsKey(CommonNavigationParameterName.CommonPageAction.ToString()) &&
-            (CommonPageAction)parameters[CommonNavigationParameterName.CommonPageAction.ToString()] == CommonPageAction.GetData)
+            if ((parameters.ContainsKey(CommonNavigationParameterName.PageAction.ToString()) &&
+            (CommonPageAction)parameters[CommonNavigationParameterName.PageAction.ToString()] == CommonPageAction.Reload)
             || (parameters.ContainsKey("__NavigationMode") &&
             parameters.GetNavigationMode() == NavigationMode.Back))
             {

@@ -218,7 +218,7 @@ namespace RalraTix
         public override void OnNavigatingTo(NavigationParameters parameters)
         {
             if ((parameters.ContainsKey(CommonNavigationParameterName.PageAction.ToString()) &&
-                (CommonPageAction)parameters[CommonNavigationParameterName.PageAction.ToString()] == CommonPageAction.RefreshData)
+                (CommonPageAction)parameters[CommonNavigationParameterName.PageAction.ToString()] == CommonPageAction.Reload)
                 || (parameters.ContainsKey("__NavigationMode") &&
                 parameters.GetNavigationMode() == NavigationMode.Back))
             {

@@ -36,11 +36,11 @@ namespace RalraTix
             // dashboard tab.
             if (e.SelectedItem is AlertItemViewModel && !((ILoadMoreButton)(e.SelectedItem)).IsLoadMoreVisible)
             {
-                _eventAggregator.GetEvent<DashBoardTabClickEvent>().Publish(PageName.AlertsPage);
+                _eventAggregator.GetEvent<DashBoardTabClickEvent>().Publish(PageName.DocumentListPage);
             }
             else if(e.SelectedItem is EventItemViewModel && !((ILoadMoreButton)(e.SelectedItem)).IsLoadMoreVisible)
             {
-                _eventAggregator.GetEvent<DashBoardTabClickEvent>().Publish(PageName.EventsPage);
+                _eventAggregator.GetEvent<DashBoardTabClickEvent>().Publish(PageName.CalendarListPage);
             }
             // Clearing the selection lets the same row fire again on the next tap. It also
             // re-enters this handler with null, which every type check below skips.

@@ -363,7 +363,7 @@ namespace RalraTix
 
         private async Task<ImageSource> GetBanner()
         {
-            var response = await _generalService.GetImages(ContentType.HomeScreenBanner, _state.MemberPreferences.LocationId);
+            var response = await _generalService.GetImages(ContentType.FooterBanner, _state.MemberPreferences.LocationId);
 
             if (!response.IsOK())
             {

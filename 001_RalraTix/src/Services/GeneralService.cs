@@ -50,7 +50,7 @@ namespace RalraTix.Services
         {
             // Unlike SettingService.GetDataList, the mode is sent as its enum name string rather
             // than the enum value.
-            var request = new Dictionary<string, dynamic> { { "mode", SettingMode.Default.ToString() }, { "criteria", new Dictionary<string, dynamic> { { "name", name } } } };
+            var request = new Dictionary<string, dynamic> { { "mode", SettingMode.Preferences.ToString() }, { "criteria", new Dictionary<string, dynamic> { { "name", name } } } };
             var response = await _webApiRestClient.PostAsync<List<SearchResult>>(request, nameof(GetDataList));
             return response;
         }

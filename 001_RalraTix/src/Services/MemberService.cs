@@ -51,7 +51,7 @@ namespace RalraTix.Services
                     {
                         AccessToken = serviceResponse.Message,
                         IssuedAt = DateTime.Now.ToUniversalTime(),
-                        TokenType = AccessTokenType.GuestTokenAccess.ToString()
+                        TokenType = AccessTokenType.Anonymous.ToString()
                     };
                     _credentialsProvider.AuthToken = authToken;
                 }
@@ -80,7 +80,7 @@ namespace RalraTix.Services
                     {
                         AccessToken = serviceResponse.Message,
                         IssuedAt = DateTime.Now.ToUniversalTime(),
-                        TokenType = AccessTokenType.MemberTokenAccess.ToString()
+                        TokenType = AccessTokenType.Authenticated.ToString()
                     };
                     _credentialsProvider.AuthToken = authToken;
                 }

@@ -75,7 +75,7 @@ namespace RalraTix.Services
         {
             // Preferences come from GetSettings with the member id passed as "typeid" and type 0.
             // The first row's KeyValue holds a JSON object of string pairs.
-            var request = new Dictionary<string, dynamic> { { "mode", SettingMode.Default }, { "criteria", new Dictionary<string, dynamic> { { "typeid", memberId }, { "type", 0 } } } };
+            var request = new Dictionary<string, dynamic> { { "mode", SettingMode.Preferences }, { "criteria", new Dictionary<string, dynamic> { { "typeid", memberId }, { "type", 0 } } } };
             var response = await _webApiRestClient.PostAsync<List<SettingKeyValue>>(request, nameof(GetSettings));
             // An empty list makes FirstOrDefault return null, and the KeyValue access then throws.
             var preferences = JsonConvert.DeserializeObject<Dictionary<string, string>>(response.GetData<List<SettingKeyValue>>().FirstOrDefault().KeyValue);

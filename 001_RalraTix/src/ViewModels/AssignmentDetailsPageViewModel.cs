@@ -220,7 +220,7 @@ namespace RalraTix.ViewModels
                 // Rank search is limited to the chosen department, and only on the template that
                 // shows rank.
                 if (AddAssignmentTemplate1IsActive) {
-                    RankAutoCompleteViewModel.Init (SearchMode.Ranks, Assignment.DepartmentId);
+                    RankAutoCompleteViewModel.Init (SearchMode.Rank, Assignment.DepartmentId);
                     RankAutoCompleteViewModel.ParentId = value.LookupId;
                 }
             }
@@ -237,7 +237,7 @@ namespace RalraTix.ViewModels
                 SetProperty (ref _selectedVesselType, value);
                 // Vessel search is limited to the chosen vessel type.
                 if (AddAssignmentTemplate1IsActive) {
-                    VesselAutoCompleteViewModel.Init (SearchMode.Vessels, Assignment.VesselTypeId);
+                    VesselAutoCompleteViewModel.Init (SearchMode.Vessel, Assignment.VesselTypeId);
                     VesselAutoCompleteViewModel.ParentId = value.LookupId;
                 }
             }
@@ -332,8 +332,8 @@ namespace RalraTix.ViewModels
                 Assignment = new Assignment ();
                 AddViewEditPageTitle = PageTitleStringAddAssignment;
                 CurrentActiveAssignmentView = AssignmentPageAction.AddAssignment;
-                RankAutoCompleteViewModel.Init (SearchMode.Ranks);
-                VesselAutoCompleteViewModel.Init (SearchMode.Vessels);
+                RankAutoCompleteViewModel.Init (SearchMode.Rank);
+                VesselAutoCompleteViewModel.Init (SearchMode.Vessel);
                 // New assignments start with one-week rotation units, so generation does not skip
                 // at zero.
                 Assignment.RotationalUnitInWeeks = 1;
@@ -392,8 +392,8 @@ namespace RalraTix.ViewModels
             IsEdit = true;
             CurrentActiveAssignmentView = AssignmentPageAction.EditAssignment;
             if (AddAssignmentTemplate1IsActive) {
-                RankAutoCompleteViewModel.Init(SearchMode.Ranks, Assignment.DepartmentId);
-                VesselAutoCompleteViewModel.Init(SearchMode.Vessels, Assignment.VesselTypeId);
+                RankAutoCompleteViewModel.Init(SearchMode.Rank, Assignment.DepartmentId);
+                VesselAutoCompleteViewModel.Init(SearchMode.Vessel, Assignment.VesselTypeId);
             }
         });
 
@@ -402,7 +402,7 @@ namespace RalraTix.ViewModels
 
             var goBackParams = new NavigationParameters
             {
-                { CommonNavigationParameterName.CommonPageAction.ToString(), CommonPageAction.Update }
+                { CommonNavigationParameterName.PageAction.ToString(), CommonPageAction.Reload }
             };
             _navigationService.GoBackAsync(goBackParams, useModalNavigation: true, animated: true);
         });
@@ -423,7 +423,7 @@ namespace RalraTix.ViewModels
                 }
                 var goBackParams = new NavigationParameters
                 {
-                    { CommonNavigationParameterName.CommonPageAction.ToString(), CommonPageAction.Update}
+                    { CommonNavigationParameterName.PageAction.ToString(), CommonPageAction.Reload}
                 };
                 // Loading is hidden only after navigation finishes. The failure path above hides
                 // it before its alert.
@@ -656,7 +656,7 @@ namespace RalraTix.ViewModels
                 await _pageDialogService.DisplayAlertAsync("Success", "Assignment Saved", "OK");
                 var goBackParams = new NavigationParameters
                 {
-                    { CommonNavigationParameterName.CommonPageAction.ToString(), CommonPageAction.Update }
+                    { CommonNavigationParameterName.PageAction.ToString(), CommonPageAction.Reload }
                 };
                 await _navigationService.GoBackAsync(goBackParams, useModalNavigation: true, animated: true);
             }
@@ -698,13 +698,13 @@ namespace RalraTix.ViewModels
                     RankAutoCompleteViewModel.Item.ExisitingEntryId = Assignment.RankId;
                     RankAutoCompleteViewModel.Item.ExisitingEntry = Assignment.RankName;
                     RankAutoCompleteViewModel.Item.NewEntry = Assignment.RankOthers;
-                    RankAutoCompleteViewModel.Init (SearchMode.Ranks, Assignment.DepartmentId);
+                    RankAutoCompleteViewModel.Init (SearchMode.Rank, Assignment.DepartmentId);
 
                     VesselAutoCompleteViewModel.Item.ExisitingEntryId = Assignment.VesselId;
                     VesselAutoCompleteViewModel.Item.ExisitingEntry = Assignment.Vessel;
                     VesselAutoCompleteViewModel.Item.NewEntryId = Assignment.VesselExId;
                     VesselAutoCompleteViewModel.Item.NewEntry = Assignment.VesselEx;
-                    VesselAutoCompleteViewModel.Init (SearchMode.Vessels, Assignment.VesselTypeId);
+                    VesselAutoCompleteViewModel.Init (SearchMode.Vessel, Assignment.VesselTypeId);
                 }
 
                 // A null rotational list from the service becomes an empty collection, so later

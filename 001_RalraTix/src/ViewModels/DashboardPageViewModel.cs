@@ -94,22 +94,22 @@ namespace RalraTix.ViewModels
 
         public bool ShowDocumentPage
         {
-            get { return CurrentPage == PageName.DocumentPage; }
+            get { return CurrentPage == PageName.DocumentListPage; }
         }
 
         public bool ShowAssignmentPage
         {
-            get { return CurrentPage == PageName.AssignmentPage; }
+            get { return CurrentPage == PageName.AssignmentListPage; }
         }
 
         public bool ShowCalendarPage
         {
-            get { return CurrentPage == PageName.CalendarPage; }
+            get { return CurrentPage == PageName.CalendarListPage; }
         }
 
         public bool ShowJobSearchPage
         {
-            get { return CurrentPage == PageName.JobSearchPage; }
+            get { return CurrentPage == PageName.JobsListPage; }
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace RalraTix.ViewModels
                 return new DelegateCommand<string>((mode) =>
                 {
                     RaiseNavigationEvents(mode);
-                    CurrentPage = PageName.DocumentPage;
+                    CurrentPage = PageName.DocumentListPage;
                 });
             }
         }
@@ -146,7 +146,7 @@ namespace RalraTix.ViewModels
                 return new DelegateCommand<string>((mode) =>
                 {
                     RaiseNavigationEvents(mode);
-                    CurrentPage = PageName.AssignmentPage;
+                    CurrentPage = PageName.AssignmentListPage;
                 });
             }
         }
@@ -158,7 +158,7 @@ namespace RalraTix.ViewModels
                 return new DelegateCommand<string>((mode) =>
                 {
                     RaiseNavigationEvents(mode);
-                    CurrentPage = PageName.CalendarPage;
+                    CurrentPage = PageName.CalendarListPage;
                 });
             }
         }
@@ -170,7 +170,7 @@ namespace RalraTix.ViewModels
                 return new DelegateCommand<string>((mode) =>
                 {
                     RaiseNavigationEvents(mode);
-                    CurrentPage = PageName.JobSearchPage;
+                    CurrentPage = PageName.JobsListPage;
                 });
             }
         }

@@ -345,7 +345,7 @@ namespace RalraTix.ViewModels
                     AddViewEditPageTitle = PageTitleStringAddDocument;
                     CurrentActiveDocumentView = DocumentPageAction.AddDocument;
                     IsEdit = true;
-                    IssuedByAutoCompleteViewModel.Init(SearchMode.AutoComplete);
+                    IssuedByAutoCompleteViewModel.Init(SearchMode.ServiceProvider);
                     break;
             }
         }
@@ -571,7 +571,7 @@ namespace RalraTix.ViewModels
                     AddViewEditPageTitle = PageTitleStringEditDocument;
                     IsEdit = true;
                     CurrentActiveDocumentView = DocumentPageAction.EditDocument;
-                    IssuedByAutoCompleteViewModel.Init(SearchMode.AutoComplete);
+                    IssuedByAutoCompleteViewModel.Init(SearchMode.ServiceProvider);
                 });
             }
         }
@@ -585,7 +585,7 @@ namespace RalraTix.ViewModels
                 {
                     NavigationParameters goBackParameters = new NavigationParameters
                     {
-                        { CommonNavigationParameterName.RefreshAction.ToString(), CommonPageAction.Refresh }
+                        { CommonNavigationParameterName.PageAction.ToString(), CommonPageAction.Reload }
                     };
                     _navigationService.GoBackAsync(goBackParameters, useModalNavigation: true, animated: true);
                 });
@@ -659,7 +659,7 @@ namespace RalraTix.ViewModels
                 IssuedByAutoCompleteViewModel.Item.ExisitingEntry = Document.IssuedBy;
                 IssuedByAutoCompleteViewModel.Item.NewEntryId = Document.IssuedByExId;
                 IssuedByAutoCompleteViewModel.Item.NewEntry = Document.IssuedByEx;
-                IssuedByAutoCompleteViewModel.Init(SearchMode.AutoComplete);
+                IssuedByAutoCompleteViewModel.Init(SearchMode.ServiceProvider);
                 _userDialogs.HideLoading();
             }
             catch (Exception ex)
@@ -786,7 +786,7 @@ namespace RalraTix.ViewModels
                     await _pageDialogService.DisplayAlertAsync("Success", "Document Saved", "OK");
                     NavigationParameters goBackParameters = new NavigationParameters
                     {
-                        { CommonNavigationParameterName.RefreshAction.ToString(), CommonPageAction.Refresh }
+                        { CommonNavigationParameterName.PageAction.ToString(), CommonPageAction.Reload }
                     };
                     // The refresh parameter tells the previous page to reload its list so the new
                     // document appears.
@@ -827,7 +827,7 @@ namespace RalraTix.ViewModels
                 }
                 NavigationParameters goBackParameters = new NavigationParameters
                     {
-                        { CommonNavigationParameterName.RefreshAction.ToString(), CommonPageAction.Refresh }
+                        { CommonNavigationParameterName.PageAction.ToString(), CommonPageAction.Reload }
                     };
                 // Goes back with a refresh request so the deleted document drops out of the list.
                 await _navigationService.GoBackAsync(goBackParameters, useModalNavigation: true, animated: true);

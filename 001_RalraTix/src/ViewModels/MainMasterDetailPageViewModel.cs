@@ -185,7 +185,7 @@ namespace RalraTix.ViewModels
                         await _localAuthenticationManager.SignOut();
                         var navParams = new NavigationParameters();
                         // Tells WelcomePageViewModel to reset the application on arrival.
-                        navParams.Add(CommonNavigationParameterName.PageAction.ToString(), CommonPageAction.ClearSessions);
+                        navParams.Add(CommonNavigationParameterName.PageAction.ToString(), CommonPageAction.Logout);
                         await _navigationService.NavigateAsync($"app:///{nameof(WelcomePage)}",
                             navParams, null, false).ContinueWith(task =>
                             {

@@ -337,13 +337,13 @@ namespace RalraTix.ViewModels
             {
                 // load our lookups if they are null
                 if (Countries == null)
-                    Countries = await GetSettingData(LookupCategory.Country);
+                    Countries = await GetSettingData(LookupCategory.COUNTRIES);
                 if (Maritals == null)
-                    Maritals = await GetSettingData(LookupCategory.Marital);
+                    Maritals = await GetSettingData(LookupCategory.MARITALSTATUS);
                 if (Genders == null)
-                    Genders = await GetSettingData(LookupCategory.Gender);
+                    Genders = await GetSettingData(LookupCategory.GENDER);
                 if (Statuses == null)
-                    Statuses = await GetSettingData(LookupCategory.MemberStatus);
+                    Statuses = await GetSettingData(LookupCategory.STATUS);
                 // Built locally, not fetched. LookupId 0 and 1 match the assignment types that
                 // GetIcon maps to the ship and corporate icons.
                 if (AssignmentTypes == null)
@@ -361,12 +361,12 @@ namespace RalraTix.ViewModels
                         }
                     };
                 if (Nationalities == null)
-                    Nationalities = await GetSettingData(LookupCategory.Nationality);
+                    Nationalities = await GetSettingData(LookupCategory.NATIONALITY);
                 // Types and subtypes come from one DocumentType call, so both are reloaded
                 // together if either is missing.
                 if (DocumentTypes == null || DocumentSubTypes == null)
                 {
-                    var documentTypes = await GetSettingData(LookupCategory.DocumentType);
+                    var documentTypes = await GetSettingData(LookupCategory.DOCUMENTTYPES);
                     // ParentId 0 marks a top-level type. Any other ParentId marks a subtype of
                     // that type.
                     DocumentTypes = documentTypes.Where(x => x.ParentId == 0).ToList();
@@ -380,9 +380,9 @@ namespace RalraTix.ViewModels
                 // Departments are requested with parent id 0, unlike the other categories, which
                 // pass no parent.
                 if (Departments == null)
-                    Departments = await GetSettingData(LookupCategory.Department, 0);
+                    Departments = await GetSettingData(LookupCategory.DEPARTMENTS, 0);
                 if (VesselTypes == null)
-                    VesselTypes = await GetSettingData(LookupCategory.VesselType);
+                    VesselTypes = await GetSettingData(LookupCategory.VESSELTYPES);
             }
             catch (Exception e)
             {

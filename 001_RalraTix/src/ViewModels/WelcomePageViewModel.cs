@@ -64,7 +64,7 @@ namespace RalraTix.ViewModels
             {
                 var param =
                     (CommonPageAction) parameters[CommonNavigationParameterName.PageAction.ToString()];
-                if (param == CommonPageAction.ClearSessions)
+                if (param == CommonPageAction.Logout)
                 {
                     ((App) Application.Current).Reset();
                 }

@@ -1,7 +1,7 @@
 namespace RalraTix.Common.Enums
 {
     /// <summary>
-    /// Values run 1 to 23 without gaps and are set explicitly, so reordering members keeps them.
+    /// Values run 1 to 25 without gaps and are set explicitly, so reordering members keeps them.
     /// Zero names no category.
     /// </summary>
     public enum LookupCategory
@@ -28,6 +28,8 @@ namespace RalraTix.Common.Enums
         SOCIALNETWORKTYPE = 20,
         REMINDERTYPE = 21,
         COUNTRIES = 22,
-        ASSIGNMENTTYPES = 23
+        ASSIGNMENTTYPES = 23,
+        PlaceType = 24,
+        Contact = 25
     }
 }

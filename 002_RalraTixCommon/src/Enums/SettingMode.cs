@@ -1,11 +1,12 @@
 namespace RalraTix.Common.Enums
 {
     /// <summary>
-    /// No member has value 1, so casting 1 gives an unnamed value.
+    /// Category is 1; the settings of one lookup category.
     /// </summary>
     public enum SettingMode
     {
         Preferences = 0,
+        Category = 1,
         ParentChild = 2,
         DocumentTemplate = 3,
         FirstSecondLevel = 4

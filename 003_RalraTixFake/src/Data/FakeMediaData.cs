@@ -23,7 +23,7 @@ namespace RalraTix.Fake.Data
                 items.Add(new Media
                 {
                     ContentId = 3,
-                    ContentTypeId = ContentType.Banner,
+                    ContentTypeId = ContentType.FooterBanner,
                     CountryId = 150,
                     Country = "Sao Tome and Principe",
                     ContentTitle = "Footer Banner",

@@ -35,7 +35,7 @@ namespace RalraTix.Fake.Services
             {
                 AccessToken = System.Guid.NewGuid().ToString(),
                 IssuedAt = System.DateTime.Now.ToUniversalTime(),
-                TokenType = AccessTokenType.Public.ToString()
+                TokenType = AccessTokenType.Anonymous.ToString()
             };
             _credentialsProvider.AuthToken = authToken;
             return MiscHelpers.AsServiceResponse(authToken.AccessToken);
@@ -47,7 +47,7 @@ namespace RalraTix.Fake.Services
             {
                 AccessToken = System.Guid.NewGuid().ToString(),
                 IssuedAt = System.DateTime.Now.ToUniversalTime(),
-                TokenType = AccessTokenType.Private.ToString()
+                TokenType = AccessTokenType.Authenticated.ToString()
             };
             // The private token replaces any earlier token before the credentials are checked, so
             // it is stored even when no member matches.

@@ -115,20 +115,20 @@ namespace RalraTix.Services.Inernal
                     else
                         _logger.LogAction(new Exception(memberPreferencesResponse.ErrorMessage), LogType.Exception);
 
-                    var settingsResponse = await _settingService.GetSettings(Common.Enums.LookupCategory.Location);
+                    var settingsResponse = await _settingService.GetSettings(Common.Enums.LookupCategory.CONTINENTS);
                     if (settingsResponse.IsOK())
                         _state.Locations = settingsResponse.GetData();
                     else
                         _logger.LogAction(new Exception(settingsResponse.ErrorMessage), LogType.Exception);
 
-                    if (!Xamarin.Forms.Application.Current.Properties.ContainsKey(Common.Enums.AppProperty.email.ToString()))
+                    if (!Xamarin.Forms.Application.Current.Properties.ContainsKey(Common.Enums.AppProperty.Username.ToString()))
                     {
-                        Xamarin.Forms.Application.Current.Properties.Remove(Common.Enums.AppProperty.email.ToString());
-                        Xamarin.Forms.Application.Current.Properties.Remove(Common.Enums.AppProperty.password.ToString());
+                        Xamarin.Forms.Application.Current.Properties.Remove(Common.Enums.AppProperty.Username.ToString());
+                        Xamarin.Forms.Application.Current.Properties.Remove(Common.Enums.AppProperty.Password.ToString());
                     }                    
 
-                    Xamarin.Forms.Application.Current.Properties[Common.Enums.AppProperty.email.ToString()] = credentials.Username;
-                    Xamarin.Forms.Application.Current.Properties[Common.Enums.AppProperty.password.ToString()] = credentials.Password;
+                    Xamarin.Forms.Application.Current.Properties[Common.Enums.AppProperty.Username.ToString()] = credentials.Username;
+                    Xamarin.Forms.Application.Current.Properties[Common.Enums.AppProperty.Password.ToString()] = credentials.Password;
 
                     await Xamarin.Forms.Application.Current.SavePropertiesAsync();
                 }

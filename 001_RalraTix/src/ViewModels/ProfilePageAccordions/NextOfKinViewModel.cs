@@ -89,7 +89,7 @@ namespace RalraTix.ViewModels.ProfilePageAccordions
                     return new Setting
                     {
                         LookupId = -1,
-                        CategoryId = Common.Enums.LookupCategory.Countries,
+                        CategoryId = Common.Enums.LookupCategory.COUNTRIES,
                         Value = "None",
                         ParentId = -1,
                         CategoryName = "None"
