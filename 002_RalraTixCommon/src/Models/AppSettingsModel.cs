@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using Xamariners.Core.Shared.Models;
 
 namespace RalraTix.Common.Models
 {

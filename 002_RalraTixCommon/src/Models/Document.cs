@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using Xamariners.Core.Shared.Models;
 using System;
 using System.ComponentModel.DataAnnotations;
 

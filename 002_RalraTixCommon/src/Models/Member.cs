@@ -667,6 +667,9 @@ namespace RalraTix.Common.Models
             }
         }
 
+        [JsonIgnore]
+        public string FullName { get { return $"{this.FirstName} {this.LastName}".Trim(); } }
+
         #endregion Properties
 
         #region Functions

@@ -1,5 +1,6 @@
 using RalraTix.Common.Enums;
 using Newtonsoft.Json;
+using Xamariners.Core.Shared.Models;
 using System;
 
 namespace RalraTix.Common.Models

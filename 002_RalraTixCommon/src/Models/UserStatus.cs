@@ -2,6 +2,7 @@
 
 using System;
 using Newtonsoft.Json;
+using Xamariners.Core.Shared.Models;
 
 #endregion
 
