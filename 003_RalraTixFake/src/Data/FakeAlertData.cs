@@ -4,12 +4,14 @@ using RalraTix.Common.Models;
 namespace RalraTix.Fake.Data
 {
     /// <summary>
-    /// Each read returns five alerts with colour codes "R", "O", "Y", "Y", "Y". The dates appear
+    /// Holds five alerts with colour codes "R", "O", "Y", "Y", "Y". The dates appear
     /// only inside DocTitle text, so nothing here sorts or filters by them.
     /// </summary>
     public static class FakeAlertData
     {
-        public static List<Alert> Alerts
+        public static List<Alert> Alerts { get; } = SampleAlerts;
+
+        private static List<Alert> SampleAlerts
         {
             get
             {

@@ -4,12 +4,14 @@ using System.Collections.Generic;
 namespace RalraTix.Fake.Data
 {
     /// <summary>
-    /// Each read returns four announcements. Only the first is distinct; the other three have the
+    /// Holds four announcements. Only the first is distinct; the other three have the
     /// same title and colour.
     /// </summary>
     public static class FakeAnnouncementData
     {
-        public static List<Announcement> Announcements
+        public static List<Announcement> Announcements { get; } = SampleAnnouncements;
+
+        private static List<Announcement> SampleAnnouncements
         {
             get
             {

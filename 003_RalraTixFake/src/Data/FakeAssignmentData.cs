@@ -9,7 +9,7 @@ using System;
 namespace RalraTix.Fake.Data
 {
     /// <summary>
-    /// Each read returns six assignments, ordered newest first by start date. Only the last one
+    /// Starts with six assignments, ordered newest first by start date. Only the last one
     /// carries rotational detail.
     /// </summary>
     public static class FakeAssignmentData
@@ -18,7 +18,9 @@ namespace RalraTix.Fake.Data
         /// The dates are parsed with DateTime.Parse and the current culture. A culture that cannot
         /// read English month abbreviations such as "Jul" throws FormatException.
         /// </summary>
-        public static List<Assignment> Assignments
+        public static List<Assignment> Assignments { get; } = SampleAssignments;
+
+        private static List<Assignment> SampleAssignments
         {
             get
             {

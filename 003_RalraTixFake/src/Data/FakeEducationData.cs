@@ -14,14 +14,15 @@ namespace RalraTix.Fake.Data
     /// </summary>
     public static class FakeEducationData
     {
-        public static List<RalraTix.Common.Models.Education> Educations
+        public static List<RalraTix.Common.Models.Education> Educations { get; } = SampleEducations;
+
+        private static List<RalraTix.Common.Models.Education> SampleEducations
         {
-            // The dates are taken from the clock on every read. Two reads therefore give slightly
-            // different values, so tests should not compare them exactly.
+            // The dates are taken from the clock once, when the list is first built.
             get
             {
                 var items = new List<RalraTix.Common.Models.Education>();
-                // Each course starts two years before the read and ends the day before it, so it
+                // Each course starts two years before that and ends the day before it, so it
                 // always shows as finished.
                 items.Add(new RalraTix.Common.Models.Education {MemberId = 1, EducationId = 1, StartDate = DateTime.UtcNow.AddYears(-2), Institution = "Tianjin University", Specialization = "Hydraulic Engineering", EducationLevel = "Masters", EndDate = DateTime.UtcNow.AddDays(-1)});
                 items.Add(new RalraTix.Common.Models.Education {MemberId = 1, EducationId = 2, StartDate = DateTime.UtcNow.AddYears(-2), Institution = "University of Sunderland", Specialization = "Marine Engineering", EducationLevel = "Bachelor of Engineering", EndDate = DateTime.UtcNow.AddDays(-1)});

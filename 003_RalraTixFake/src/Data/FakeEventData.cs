@@ -5,11 +5,13 @@ using System.Collections.Generic;
 namespace RalraTix.Fake.Data
 {
     /// <summary>
-    /// Each read returns a new list of two events with fixed local start times.
+    /// Holds two events with fixed local start times.
     /// </summary>
     public static class FakeEventData
     {
-        public static List<Event> Event
+        public static List<Event> Event { get; } = SampleEvents;
+
+        private static List<Event> SampleEvents
         {
             get
             {

@@ -8,7 +8,9 @@ namespace RalraTix.Fake.Data
     /// </summary>
     public static class FakeJobData
     {
-        public static List<Job> Alerts
+        public static List<Job> Alerts { get; } = SampleJobs;
+
+        private static List<Job> SampleJobs
         {
             get
             {

@@ -5,12 +5,14 @@ using System;
 namespace RalraTix.Fake.Data
 {
     /// <summary>
-    /// Each read returns six members in a fixed order. FakeMemberProfileData uses Members[0] and
-    /// Members[1] by position, so reordering this list changes which profiles it builds.
+    /// Starts with six members in a fixed order. FakeMemberProfileData picks members 1 and 71 by
+    /// MemberId, so the services' remove-then-add edits do not change which profiles it builds.
     /// </summary>
     public static class FakeMemberData
     {
-        public static List<Member> Members
+        public static List<Member> Members { get; } = SampleMembers;
+
+        private static List<Member> SampleMembers
         {
             get
             {

@@ -10,7 +10,7 @@ namespace RalraTix.Fake.Data
 {
     /// <summary>
     /// Each profile is built from FakeMemberData, FakeEducationData and FakeNextOfKinData, matched
-    /// by MemberId.
+    /// by MemberId. It is rebuilt on each read, so it shows the changes kept in those lists.
     /// </summary>
     public static class FakeMemberProfileData
     {
@@ -19,11 +19,13 @@ namespace RalraTix.Fake.Data
             get
             {
                 var items = new List<MemberProfile>();
-                // Members[0] has MemberId 1, so it gets two education records and one next of kin.
-                items.Add(new MemberProfile {Member = FakeMemberData.Members[0], EducationDetails = FakeEducationData.Educations.Where(x => x.MemberId == FakeMemberData.Members[0].MemberId).ToList(), NextOfKinDetails = FakeNextOfKinData.NextOfKins.Where(x => x.MemberId == FakeMemberData.Members[0].MemberId).ToList()});
-                // Members[1] has MemberId 71, which matches no education or next-of-kin record, so
+                var member1 = FakeMemberData.Members.Find(x => x.MemberId == 1);
+                var member71 = FakeMemberData.Members.Find(x => x.MemberId == 71);
+                // Member 1 gets two education records and one next of kin.
+                items.Add(new MemberProfile {Member = member1, EducationDetails = FakeEducationData.Educations.Where(x => x.MemberId == member1.MemberId).ToList(), NextOfKinDetails = FakeNextOfKinData.NextOfKins.Where(x => x.MemberId == member1.MemberId).ToList()});
+                // Member 71 matches no education or next-of-kin record, so
                 // both lists come back empty rather than null.
-                items.Add(new MemberProfile {Member = FakeMemberData.Members[1], EducationDetails = FakeEducationData.Educations.Where(x => x.MemberId == FakeMemberData.Members[1].MemberId).ToList(), NextOfKinDetails = FakeNextOfKinData.NextOfKins.Where(x => x.MemberId == FakeMemberData.Members[1].MemberId).ToList()});
+                items.Add(new MemberProfile {Member = member71, EducationDetails = FakeEducationData.Educations.Where(x => x.MemberId == member71.MemberId).ToList(), NextOfKinDetails = FakeNextOfKinData.NextOfKins.Where(x => x.MemberId == member71.MemberId).ToList()});
                 return items;
             }
         }

@@ -13,10 +13,10 @@ namespace RalraTix.Fake.Data
     /// </summary>
     public static class FakeNextOfKinData
     {
-        public static List<NextOfKin> NextOfKins
+        public static List<NextOfKin> NextOfKins { get; } = SampleNextOfKins;
+
+        private static List<NextOfKin> SampleNextOfKins
         {
-            // Each read builds a new list, so callers may add to or change it without affecting
-            // later reads.
             get
             {
                 var items = new List<NextOfKin>();

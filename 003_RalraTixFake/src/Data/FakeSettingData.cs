@@ -9,12 +9,14 @@ using RalraTix.Common.Models;
 namespace RalraTix.Fake.Data
 {
     /// <summary>
-    /// Each read returns lookup rows grouped by CategoryId. The LookupId values are unique across
+    /// Holds lookup rows grouped by CategoryId. The LookupId values are unique across
     /// all categories, not just within one.
     /// </summary>
     public static class FakeSettingData
     {
-        public static List<Setting> Settings
+        public static List<Setting> Settings { get; } = SampleSettings;
+
+        private static List<Setting> SampleSettings
         {
             get
             {

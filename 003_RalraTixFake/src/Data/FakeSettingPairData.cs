@@ -8,11 +8,13 @@ using RalraTix.Common.Models;
 namespace RalraTix.Fake.Data
 {
     /// <summary>
-    /// Each read returns code/name pairs 1 to 4. Name holds a country name.
+    /// Holds code/name pairs 1 to 4. Name holds a country name.
     /// </summary>
     public static class FakeSettingPairData
     {
-        public static List<SettingPair> SettingPairs
+        public static List<SettingPair> SettingPairs { get; } = SampleSettingPairs;
+
+        private static List<SettingPair> SampleSettingPairs
         {
             get
             {

@@ -37,6 +37,11 @@ namespace RalraTix.Fake.Services
             return FakeMediaData.Medias.Where(x => x.ContentTypeId == ContentType.News).ToList().AsServiceResponse();
         }
 
+        public async Task<ServiceResponse<string>> GetTerms()
+        {
+            return FakeMediaData.Medias.First(x => x.ContentTypeId == ContentType.TermsAndConditions).Html.AsServiceResponse();
+        }
+
         public async Task<ServiceResponse<List<Media>>> GetAbout()
         {
             return FakeMediaData.Medias.Where(x => x.ContentTypeId == ContentType.About).ToList().AsServiceResponse();

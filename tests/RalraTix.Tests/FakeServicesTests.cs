@@ -1,0 +1,46 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using RalraTix.Common.Interfaces;
+using RalraTix.Common.Models;
+using RalraTix.Fake.Services;
+using Xunit;
+
+namespace RalraTix.Tests
+{
+    /// <summary>
+    /// The fake services keep what the app adds, edits and deletes, as the web API would.
+    /// </summary>
+    public class FakeServicesTests
+    {
+        [Fact]
+        public async Task DocumentChangesShowInTheNextList()
+        {
+            IDocumentService service = new DocumentService();
+
+            await service.AddDocument(new Document { DocId = 901, MemberId = 1, DocTitle = "Seaman's Book" });
+            Assert.Contains((await service.GetDocumentList(1)).GetData(), x => x.DocId == 901);
+
+            await service.ModifyDocument(new Document { DocId = 901, MemberId = 1, DocTitle = "Seaman's Book (renewed)" });
+            Assert.Equal("Seaman's Book (renewed)", (await service.GetDocumentList(1)).GetData().Single(x => x.DocId == 901).DocTitle);
+
+            await service.DeleteDocument(1, 901);
+            Assert.DoesNotContain((await service.GetDocumentList(1)).GetData(), x => x.DocId == 901);
+        }
+
+        [Fact]
+        public async Task AssignmentChangesShowInTheNextList()
+        {
+            IAssignmentService service = new AssignmentService();
+
+            await service.AddAssignment(new Assignment { AssignmentId = 901, Company = "Blue Anchor Lines", StartDate = new DateTime(2016, 1, 4), AssignmentType = 1 });
+            Assert.Contains((await service.GetAssignmentList(1)).GetData(), x => x.AssignmentId == 901);
+
+            await service.ModifyAssignment(new Assignment { AssignmentId = 901, Company = "Red Anchor Lines", StartDate = new DateTime(2016, 1, 4), AssignmentType = 1 });
+            Assert.Equal("Red Anchor Lines", (await service.GetAssignmentList(1)).GetData().Single(x => x.AssignmentId == 901).Company);
+
+            await service.DeleteAssignment(1, 901, 1);
+            Assert.DoesNotContain((await service.GetAssignmentList(1)).GetData(), x => x.AssignmentId == 901);
+        }
+    }
+}
