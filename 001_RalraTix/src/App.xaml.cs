@@ -1,10 +1,8 @@
 using Microsoft.Azure.Mobile;
 using Microsoft.Azure.Mobile.Analytics;
 using Microsoft.Azure.Mobile.Crashes;
-using Microsoft.Practices.Unity;
+using Unity;
 using RalraTix.Common.Enums;
-using RalraTix.Common.Exceptions;
-using RalraTix.HLM;
 using RalraTix.Infrastructure;
 using RalraTix.ViewModels;
 using Prism.Navigation;

@@ -1,4 +1,3 @@
-using RalraTix.Model;
 using Prism.Mvvm;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

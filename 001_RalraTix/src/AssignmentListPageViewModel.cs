@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using RalraTix.Common.Models;
 using RalraTix.Infrastructure;
+using RalraTix.Helpers;
 using Prism.Commands;
 using Xamariners.Core.Shared.Common.Helpers;
 using RalraTix.Common.Enums;
@@ -13,7 +14,7 @@ using RalraTix.ViewModels;
 using RalraTix.ViewModels.General;
 using Xamarin.Forms;
 using Forms9Patch;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Navigation;
 using Acr.UserDialogs;
 
@@ -176,12 +177,12 @@ namespace RalraTix
         /// </summary>
         public AssignmentListPageViewModel()
         {
-            _navigationService = Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<INavigationService>(UnityResolver.Instance);
-            _assignmentService = Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<IAssignmentService>(UnityResolver.Instance);
-            _mainViewModel = Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<IMainViewModel>(UnityResolver.Instance);
-            _pageDialogService = Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<IPageDialogService>(UnityResolver.Instance);
-            _logger = Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<ILogger>(UnityResolver.Instance);
-            _userDialogs = Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<IUserDialogs>(UnityResolver.Instance);
+            _navigationService = Unity.UnityContainerExtensions.Resolve<INavigationService>(UnityResolver.Instance);
+            _assignmentService = Unity.UnityContainerExtensions.Resolve<IAssignmentService>(UnityResolver.Instance);
+            _mainViewModel = Unity.UnityContainerExtensions.Resolve<IMainViewModel>(UnityResolver.Instance);
+            _pageDialogService = Unity.UnityContainerExtensions.Resolve<IPageDialogService>(UnityResolver.Instance);
+            _logger = Unity.UnityContainerExtensions.Resolve<ILogger>(UnityResolver.Instance);
+            _userDialogs = Unity.UnityContainerExtensions.Resolve<IUserDialogs>(UnityResolver.Instance);
 
             SetViewModel();
         }

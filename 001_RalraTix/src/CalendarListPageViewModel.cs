@@ -1,5 +1,5 @@
 using RalraTix.Infrastructure;
-using Microsoft.Practices.Unity;
+using Unity;
 using RalraTix.Common.Interfaces;
 using Prism.Navigation;
 

@@ -1,5 +1,5 @@
 using Acr.UserDialogs;
-using Microsoft.Practices.Unity;
+using Unity;
 using RalraTix.Common.Enums;
 using RalraTix.Common.Interfaces;
 using RalraTix.Common.Models;

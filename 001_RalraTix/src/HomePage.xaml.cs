@@ -1,5 +1,4 @@
-using Common.ResponseDataContract.Contracts;
-using Microsoft.Practices.Unity;
+using Unity;
 using RalraTix.Common.Enums;
 using RalraTix.HomePageCells;
 using RalraTix.Infrastructure;

@@ -1,7 +1,5 @@
-using RalraTix.Bootstrap;
 using RalraTix.Common;
 using RalraTix.Extensions;
-using RalraTix.Models;
 using Prism.Events;
 using Prism.Services;
 using Xamarin.Forms;

@@ -3,16 +3,13 @@ using Forms9Patch;
 using RalraTix.Common.Enums;
 using RalraTix.Common.Interfaces;
 using RalraTix.Common.Models;
-using RalraTix.Common.Services;
 using RalraTix.HomePageCells;
 using RalraTix.Infrastructure;
 using RalraTix.Interfaces;
-using RalraTix.ViewModels.Home;
 using RalraTix.ViewModels.HomePageCells;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
-using Syncfusion.SfAutoComplete.XForms;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -24,6 +21,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamariners.Core.Shared.Common.Logger;
 using System.Collections;
+using Unity;
+using ImageSource = Xamarin.Forms.ImageSource;
 
 namespace RalraTix
 {

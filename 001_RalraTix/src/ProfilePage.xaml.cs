@@ -3,7 +3,6 @@ using RalraTix.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RalraTix.Converters;
-using RalraTix.Common.Services;
 using RalraTix.Views.ProfilePageAccordions;
 using Prism.Mvvm;
 

@@ -9,7 +9,7 @@ using RalraTix.Common.Interfaces;
 using RalraTix.Common.Models;
 using RalraTix.Infrastructure;
 using Prism.Commands;
-using Syncfusion.SfAutoComplete.XForms;
+using Unity;
 
 // ReSharper disable once CheckNamespace
 namespace RalraTix.Controls

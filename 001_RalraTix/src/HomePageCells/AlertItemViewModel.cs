@@ -52,6 +52,7 @@ namespace RalraTix.HomePageCells
                         return Forms9Patch.ImageSource.FromMultiResource("RalraTix.Resources.Images.Views.HomePage.dashboard_alertitemfirsticon");
                 }
             }
+            set { }
         }
 
         public AlertItemViewModel()

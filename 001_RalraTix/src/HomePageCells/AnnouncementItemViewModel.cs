@@ -45,6 +45,7 @@ namespace RalraTix.HomePageCells
                         return Forms9Patch.ImageSource.FromMultiResource("RalraTix.Resources.Images.Views.HomePage.dashboard_annoucementsyellow");
                 }
             }
+            set { }
         }
 
         public AnnouncementItemViewModel()

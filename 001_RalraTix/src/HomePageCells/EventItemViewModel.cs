@@ -48,6 +48,7 @@ namespace RalraTix.HomePageCells
                         return Forms9Patch.ImageSource.FromMultiResource("RalraTix.Resources.Images.Views.HomePage.dashboard_event_yellow");
                 }
             }
+            set { }
         }
 
         public string Day

@@ -1,4 +1,5 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using RalraTix.Common.Interfaces;
 using RalraTix.Interfaces;
 using RalraTix.Services;
@@ -79,6 +80,8 @@ namespace RalraTix.Infrastructure
 
             container.RegisterType<IInitialiserService, InitialiserService>(new ContainerControlledLifetimeManager());
             container.RegisterType<IErrorService, ErrorService>(new ContainerControlledLifetimeManager());
+            container.RegisterType<ILogger, TraceLogger>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IMD5Cryptor, MD5Cryptor>(new ContainerControlledLifetimeManager());
 
             // Platform plugin singletons are registered as existing instances, so their
             // Current/Instance must already be usable when this runs.

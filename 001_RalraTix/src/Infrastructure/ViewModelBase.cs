@@ -11,6 +11,7 @@ using RalraTix.Common.Infrastructure;
 using RalraTix.Common.Interfaces;
 using RalraTix.Interfaces;
 using RalraTix.Services.Interfaces;
+using Unity;
 using Color = Xamarin.Forms.Color;
 using ImageSource = Forms9Patch.ImageSource;
 
@@ -293,7 +294,7 @@ namespace RalraTix.Infrastructure
                 message = message.SplitCamelCase();
             }
             
-            _errorService.AddError(message);
+            _errorService.AddError(message, ViewModelError.ErrorAction.Display, ViewModelError.ErrorSeverity.Warning);
             _errorService.ProcessErrors();
             return false;
         }

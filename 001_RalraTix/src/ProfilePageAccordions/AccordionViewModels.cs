@@ -3,7 +3,7 @@ using System.Linq;
 using Prism.Commands;
 using RalraTix.Interfaces;
 using Prism.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Events;
 using Xamariners.Core.Shared.Common.Logger;
 using RalraTix.Common.Models;
@@ -14,6 +14,7 @@ using Plugin.Permissions.Abstractions;
 using System.IO;
 using Xamariners.Core.Shared.Common.Helpers;
 using RalraTix.Infrastructure;
+using RalraTix.Helpers;
 
 namespace RalraTix.ProfilePageAccordions
 {

@@ -61,5 +61,11 @@ namespace RalraTix.Services
             var response = await _webApiRestClient.PostAsync<List<Media>>(new Dictionary<string, dynamic>(), nameof(GetAbout));
             return response;
         }
+
+        public async Task<ServiceResponse<string>> GetTerms()
+        {
+            var response = await _webApiRestClient.PostAsync<string>(new Dictionary<string, dynamic>(), nameof(GetTerms));
+            return response;
+        }
     }
 }

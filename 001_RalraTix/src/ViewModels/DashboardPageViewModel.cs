@@ -1,5 +1,4 @@
 using System;
-using RalraTix.Common.Dtos.Output;
 using RalraTix.Common.Enums;
 using RalraTix.Infrastructure;
 using Prism.Commands;

@@ -6,6 +6,7 @@ using RalraTix.Common.Enums;
 using RalraTix.Common.Interfaces;
 using RalraTix.Commomn.Validation;
 using RalraTix.Infrastructure;
+using RalraTix.Views;
 using PCLAppConfig;
 using Prism.Commands;
 using Prism.Navigation;

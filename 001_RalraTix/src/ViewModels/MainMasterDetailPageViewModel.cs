@@ -4,6 +4,7 @@ using Acr.UserDialogs;
 using RalraTix.Common.Enums;
 using RalraTix.Common.Interfaces;
 using RalraTix.Infrastructure;
+using RalraTix.Views;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Navigation;

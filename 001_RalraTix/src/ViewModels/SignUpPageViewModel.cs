@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using RalraTix.Common.Interfaces;
-using RalraTix.Common.Models.Input;
 using RalraTix.Commomn.Validation;
 using RalraTix.Infrastructure;
 using Prism.Commands;

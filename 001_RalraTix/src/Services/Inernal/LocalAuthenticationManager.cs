@@ -21,10 +21,10 @@ namespace RalraTix.Services.Inernal
         private readonly IMemberService _memberService;
         private readonly ISettingService _settingService;
 
-        private readonly Interfaces.ILogger _logger;
+        private readonly RalraTix.Interfaces.ILogger _logger;
 
         public LocalAuthenticationManager(ICredentialsProvider credentialsProvider, IMemberService memberService, IRalraTixClientState state,
-            ISettingService settingService, Interfaces.ILogger logger)
+            ISettingService settingService, RalraTix.Interfaces.ILogger logger)
         {
             _credentialsProvider = credentialsProvider;
             _memberService = memberService;

@@ -4,7 +4,7 @@ using Xamariners.Core.Shared.Common.Logger;
 using Xamarin.Forms;
 using Prism.Mvvm;
 using RalraTix.Common.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using RalraTix.Infrastructure;
 using RalraTix.HomePageCells;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Acr.UserDialogs;
-using Microsoft.Practices.Unity;
+using Unity;
 using RalraTix.Common.Interfaces;
 using RalraTix.Common.Models;
 using RalraTix.Infrastructure;

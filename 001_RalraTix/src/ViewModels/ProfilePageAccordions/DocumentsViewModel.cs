@@ -8,7 +8,7 @@ using RalraTix.Infrastructure;
 using RalraTix.Interfaces;
 using RalraTix.ProfilePageAccordions;
 using RalraTix.ViewModels.General;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;

@@ -6,7 +6,7 @@ using RalraTix.Common.Interfaces;
 using RalraTix.Common.Models;
 using RalraTix.Helpers;
 using RalraTix.Infrastructure;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Navigation;
 using Prism.Services;
 using RalraTix.Interfaces;

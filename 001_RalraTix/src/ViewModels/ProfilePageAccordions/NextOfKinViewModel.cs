@@ -7,7 +7,7 @@ using RalraTix.Common.Interfaces;
 using RalraTix.Interfaces;
 using RalraTix.Helpers;
 using RalraTix.Infrastructure;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Services;
 using Xamariners.Core.Shared.Common.Logger;
 using RalraTix.ProfilePageAccordions;

@@ -1,7 +1,10 @@
+using RalraTix.ViewModels.ProfilePageAccordions;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace RalraTix.Views.ProfilePageAccordions
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfilePageContactInformation : ContentView
     {
         public ProfilePageContactInformation()

@@ -1,0 +1,22 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace RalraTix.Converters
+{
+    /// <summary>
+    /// A date as dd MMM yyyy, or "-" when there is none.
+    /// </summary>
+    public class LabelDateTimeValueConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value is DateTime date ? date.ToString("dd MMM yyyy") : "-";
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}
