@@ -1,0 +1,98 @@
+using System.Linq;
+using RalraTix.Common.Interfaces;
+using RalraTix.Infrastructure;
+using Unity;
+using Xunit;
+
+namespace RalraTix.Tests
+{
+    /// <summary>
+    /// Issue 8: the guest session, log in, a returning user and log out, against the web API stand-in.
+    /// </summary>
+    [Collection("Phone")]
+    public class SignInTests
+    {
+        [Fact]
+        public void StartOpensAGuestSessionAndLoadsTheSignUpCountries()
+        {
+            using (var session = AppSession.Start())
+            {
+                session.WaitFor("page: WelcomePage");
+                var main = UnityResolver.Instance.Resolve<IMainViewModel>();
+                Assert.True(main.IsSessionStarted);
+                Assert.NotNull(UnityResolver.Instance.Resolve<IRalraTixClientState>().SessionToken);
+                Assert.NotEmpty(main.CountriesUnauthenticated);
+            }
+        }
+
+        [Fact]
+        public void LogInLandsOnTheDashboardWithTheMenuGreetingTheMember()
+        {
+            using (var session = AppSession.Start())
+            {
+                var screen = session.LogIn();
+
+                Assert.StartsWith("page: ContentPage \"Menu\"", screen);
+                Assert.Contains("label: Hello", screen);
+                Assert.Contains("label: Demo", screen);
+                Assert.StartsWith("page: DashboardPage", session.Do("back"));
+            }
+        }
+
+        [Fact]
+        public void AWrongPasswordWarnsAndAnInvalidFormIsNotSent()
+        {
+            using (var session = AppSession.Start())
+            {
+                var screen = session.LogIn(password: "WRONG_PASSWORD");
+                Assert.Contains("alert: Warning: Login Unsuccessful", screen);
+                screen = session.Do("answer OK");
+                Assert.StartsWith("page: LogInPage", screen);
+
+                session.Type("entry: " + AppSession.Username, "not-an-email");
+                screen = session.Tap("button: LOGIN");
+                Assert.Contains("alert:", screen);
+                Assert.Contains("email", screen.Split('\n').First(l => l.StartsWith("alert:")).ToLower());
+                Assert.DoesNotContain("loading:", screen);
+
+                session.Do("answer OK");
+                session.Type("entry: not-an-email", AppSession.Username);
+                session.Type("entry: ****", "short");
+                screen = session.Tap("button: LOGIN");
+                Assert.Contains("alert:", screen);
+                Assert.DoesNotContain("loading:", screen);
+                Assert.StartsWith("page: LogInPage", session.Do("answer OK"));
+            }
+        }
+
+        [Fact]
+        public void AReturningUserIsSignedInByItself()
+        {
+            var first = AppSession.Start();
+            first.LogIn();
+            first.Quit();
+
+            using (var second = AppSession.Start(earlier: first))
+            {
+                var screen = second.WaitFor("label: Hello");
+                Assert.Contains("label: Demo", screen);
+            }
+        }
+
+        [Fact]
+        public void LogOutForgetsTheSignInAndStartsANewGuestSession()
+        {
+            using (var session = AppSession.Start())
+            {
+                session.LogIn();
+                var screen = session.Tap("label: Logout");
+
+                Assert.StartsWith("page: WelcomePage", session.WaitFor("page: WelcomePage"));
+                Assert.False(Xamarin.Forms.Application.Current.Properties.ContainsKey("Username"));
+                var state = UnityResolver.Instance.Resolve<IRalraTixClientState>();
+                Assert.False(state.IsAuthenticated);
+                Assert.NotNull(state.SessionToken);
+            }
+        }
+    }
+}
