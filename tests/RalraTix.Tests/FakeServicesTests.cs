@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using RalraTix.Common.Interfaces;
@@ -41,6 +42,24 @@ namespace RalraTix.Tests
 
             await service.DeleteAssignment(1, 901, 1);
             Assert.DoesNotContain((await service.GetAssignmentList(1)).GetData(), x => x.AssignmentId == 901);
+        }
+    }
+
+    /// <summary>
+    /// Issue 13: with services.fake on, the app runs on the fake services and needs no web API.
+    /// </summary>
+    [Collection("Phone")]
+    public class FakeServicesSettingTests
+    {
+        [Fact]
+        public void WithTheSettingOnTheAppLogsInAndListsWithoutAWebApi()
+        {
+            using (var session = AppSession.Start(withApi: false, settings: new Dictionary<string, string> { { "services.fake", "true" } }))
+            {
+                Assert.StartsWith("page: DashboardPage", session.LogInToDashboard());
+                Assert.Contains("label: Certificate of Competency", session.Tap("imagebutton: document_tabicon"));
+                Assert.Contains("label: Starlord Shipping Core", session.Tap("imagebutton: assignment_tabicon"));
+            }
         }
     }
 }

@@ -61,6 +61,8 @@ namespace RalraTix.Infrastructure
             // last registration, so the order decides which one wins.
             RegisterCommonServices(container);
             RegisterConcreteServices(container);
+            if (PCLAppConfig.ConfigurationManager.AppSettings["services.fake"] == "true")
+                RegisterFakeServices(container);
         }
 
         private static void RegisterCommonServices(IUnityContainer container)
