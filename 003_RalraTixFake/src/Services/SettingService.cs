@@ -45,13 +45,20 @@ namespace RalraTix.Fake.Services
 
         public async Task<ServiceResponse<List<T>>> GetDataList<T>(string name, SearchMode mode, int? parentId = null)
         {
-            // Returns an empty response for any name, mode or parent.
-            return new ServiceResponse<List<T>>();
+            // Ranks are those of the sample assignments (which carry no rank id), service providers
+            // the Contact lookups; the sample data names no vessels. parentId is ignored.
+            var results = mode == SearchMode.Rank
+                ? FakeAssignmentData.Assignments.Select(x => x.RankName).Distinct().Select(x => new SearchResult { Name = x })
+                : FakeSettingData.Settings.Where(x => mode == SearchMode.ServiceProvider && x.CategoryId == LookupCategory.Contact).Select(x => new SearchResult { Id = x.LookupId, Name = x.Value });
+            return ((List<T>)(object)results.Where(x => x.Name != null && x.Name.StartsWith(name, System.StringComparison.OrdinalIgnoreCase)).ToList()).AsServiceResponse();
         }
 
         public async Task<ServiceResponse<List<T>>> GetByMode<T>(SettingMode mode)
         {
-            return new ServiceResponse<List<T>>();
+            // Only the DocumentTemplate mode is asked for: every sample document carries a reference
+            // and issue date, so each document type gets template 1.
+            return ((List<T>)(object)FakeSettingData.Settings.Where(x => x.CategoryId == LookupCategory.DOCUMENTTYPES)
+                .Select(x => new DocumentTemplate { DocTypeId = x.LookupId, TemplateId = 1 }).ToList()).AsServiceResponse();
         }
     }
 }
