@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
@@ -382,6 +383,9 @@ namespace HeadlessHost
                 case DatePicker datePicker:
                     shown = "date: " + datePicker.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                     break;
+                case WebView web:
+                    shown = "web: " + Regex.Replace((web.Source as HtmlWebViewSource)?.Html ?? string.Empty, "(<[^>]*>|\\s)+", " ").Trim();
+                    break;
                 case ListView list:
                     foreach (var cell in list.TemplatedItems)
                     {
@@ -394,9 +398,14 @@ namespace HeadlessHost
                     }
                     return;
                 default:
+                    var drawn = elements.Count;
                     foreach (var child in element.LogicalChildren)
                         Walk(child, indent, text, elements);
-                    return;
+                    // A tappable view showing nothing else (e.g. a transparent overlay) is still touched.
+                    if (elements.Count > drawn || !(element is View area && area.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                        return;
+                    shown = "area";
+                    break;
             }
             if (shown == null)
                 return;
