@@ -606,6 +606,10 @@ namespace RalraTix
                 {
                     cache = _events;
                 }
+                if (typeof(T) == typeof(NewsItemViewModel))
+                {
+                    cache = _news;
+                }
                 if (cache != null)
                 {
                     // Skips the first three items, which GetItems already showed. This only runs
@@ -618,8 +622,7 @@ namespace RalraTix
                     //Remove Load More Button.
                 }
                 // The button is removed even when no cache matches T, so a tap never leaves a
-                // stale button behind. News has no branch here, so a news button is simply
-                // removed.
+                // stale button behind.
                 ItemSource.Remove(moreButton);
 
             }
@@ -651,7 +654,7 @@ namespace RalraTix
 
             var allItems = cache.Where(x => !((HomeItemViewModelBase)x).IsRead);
 
-            ((HomeAccordionViewModel)accordion).Total = allItems.Any() ? allItems.Count() - readCount : 0;
+            ((HomeAccordionViewModel)accordion).Total = allItems.Count();
         }
 
         private async Task UpdateMemberStatus(int memberId, UserStatus status)

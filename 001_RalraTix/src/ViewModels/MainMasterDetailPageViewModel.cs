@@ -99,6 +99,8 @@ namespace RalraTix.ViewModels
         protected sealed override async void SetViewModel()
         {
             Name = _mainViewModel.Member.FirstName;
+            if (_mainViewModel.Member.Photo != null)
+                ProfileImage = ImageSource.FromStream(() => new MemoryStream(_mainViewModel.Member.Photo));
             _eventAggregator
                 .GetEvent<MenuButtonClickEvent>()
                 .Subscribe(
