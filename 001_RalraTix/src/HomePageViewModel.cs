@@ -641,7 +641,6 @@ namespace RalraTix
 
         private async Task MarkItemsAsRead(List<IHomeItemViewModel> items, IHomeItemViewModel accordion, List<IHomeItemViewModel> cache)
         {
-            var readCount = 0;
             // Only unread items are sent to the member service, so reopening a section does not
             // post the same read action again. Each item must be a HomeItemViewModelBase, or the
             // cast throws.
@@ -649,7 +648,6 @@ namespace RalraTix
             {
                 await _memberService.UpdateMemberAction(_mainViewModel.Member.MemberId, ((HomeItemViewModelBase)item).Id);
                 ((HomeItemViewModelBase)item).IsRead = true;
-                readCount++;
             }
 
             var allItems = cache.Where(x => !((HomeItemViewModelBase)x).IsRead);
