@@ -510,6 +510,10 @@ namespace HeadlessHost
             }
             for (; element != null && !(element is Page); element = element.Parent)
             {
+                // An input-transparent view lets the touch through to a tappable view beneath it in the same grid cells.
+                if (element is View over && over.InputTransparent && over.Parent is Grid grid)
+                    element = grid.Children.Take(grid.Children.IndexOf(over)).Reverse().FirstOrDefault(v => Overlap(v, over)
+                        && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) ?? element;
                 if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
                 {
                     foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
@@ -523,6 +527,12 @@ namespace HeadlessHost
                 }
             }
             return "nothing happens";
+        }
+
+        private static bool Overlap(View a, View b)
+        {
+            return Grid.GetRow(a) < Grid.GetRow(b) + Grid.GetRowSpan(b) && Grid.GetRow(b) < Grid.GetRow(a) + Grid.GetRowSpan(a)
+                && Grid.GetColumn(a) < Grid.GetColumn(b) + Grid.GetColumnSpan(b) && Grid.GetColumn(b) < Grid.GetColumn(a) + Grid.GetColumnSpan(a);
         }
 
         private static void Focus(Element element, bool focused)

@@ -61,8 +61,9 @@ namespace Prism.Unity
             }
             else if (navigationPage != null)
             {
+                // A push inside the Detail leaves the Detail, and so the menu, as they are.
                 await navigationPage.PushAsync(page, animated);
-                changedMasterDetail = navigationPage.Parent as MasterDetailPage;
+                changedMasterDetail = null;
             }
             else
             {
