@@ -359,7 +359,8 @@ namespace HeadlessHost
                     shown = "imagebutton: " + ImageName(imageButton.Source);
                     break;
                 case Image image:
-                    if (Tappable(image))
+                    // Images in list rows are shown too: their icons tell the rows apart.
+                    if (Tappable(image) || indent.Length > 0)
                         shown = "image: " + ImageName(image.Source);
                     break;
                 case Label label:
