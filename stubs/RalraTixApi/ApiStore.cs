@@ -86,6 +86,11 @@ namespace RalraTixApi
                 _preferences[member.MemberId] = new Dictionary<string, string>(preferences);
             }
             _nextOfKins.ForEach(x => x.CountryId = LookupId(LookupCategory.COUNTRIES, x.Country));
+            // The samples name the issuers of documents in text only; each gets the id that a search gives that name.
+            _documents.ForEach(x => x.IssuedById = x.IssuedBy == null ? 0 : SearchId(SearchMode.ServiceProvider + ":" + x.IssuedBy.ToLowerInvariant()));
+            // The samples give the document types no sub type, which the app requires on save: each gets one of its name.
+            foreach (var type in _settings.Where(x => x.CategoryId == LookupCategory.DOCUMENTTYPES && x.ParentId == 0).ToList())
+                _settings.Add(new Setting { CategoryId = type.CategoryId, LookupId = _settings.Max(x => x.LookupId) + 1, Value = type.Value, ParentId = type.LookupId });
             _assignments.ForEach(x => x.MemberId = x.MemberId == 0 ? SampleMemberId : x.MemberId);
             // Reminder ids are shared by alerts and events, so UpdateMemberAction can find either.
             var reminderId = 0;
