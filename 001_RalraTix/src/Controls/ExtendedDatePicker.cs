@@ -23,6 +23,8 @@ namespace RalraTix.Controls
         public ExtendedDatePicker()
         {
             DateSelected += (sender, args) => NullableDate = args.NewDate;
+            // Closing the picker on the date it already shows raises no DateSelected; that date is the one picked.
+            Unfocused += (sender, args) => NullableDate = Date;
         }
 
         private static void OnNullableDateChanged(BindableObject bindable, object oldValue, object newValue)
