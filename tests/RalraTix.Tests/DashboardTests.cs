@@ -164,7 +164,7 @@ namespace RalraTix.Tests
         /// <summary>The count shown beside a home section's title.</summary>
         private static string Badge(string screen, string title)
         {
-            var line = Lines(screen).SkipWhile(l => !l.EndsWith("label: " + title)).ElementAt(1);
+            var line = Lines(screen).SkipWhile(l => !l.EndsWith("label: " + title)).Skip(1).First(l => l.Contains("label: "));
             return line.Substring(line.IndexOf("label: ") + 7);
         }
 

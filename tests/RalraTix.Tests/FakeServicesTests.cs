@@ -4,7 +4,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using RalraTix.Common.Interfaces;
 using RalraTix.Common.Models;
+using RalraTix.Fake.Data;
 using RalraTix.Fake.Services;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace RalraTix.Tests
@@ -54,11 +56,22 @@ namespace RalraTix.Tests
         [Fact]
         public void WithTheSettingOnTheAppLogsInAndListsWithoutAWebApi()
         {
-            using (var session = AppSession.Start(withApi: false, settings: new Dictionary<string, string> { { "services.fake", "true" } }))
+            // The app changes the fake members it signs in with (sea time, completeness); the web API
+            // stand-in of the other tests is seeded from the same lists, so they are put back after.
+            var members = JsonConvert.SerializeObject(FakeMemberData.Members);
+            try
             {
-                Assert.StartsWith("page: DashboardPage", session.LogInToDashboard());
-                Assert.Contains("label: Certificate of Competency", session.Tap("imagebutton: document_tabicon"));
-                Assert.Contains("label: Starlord Shipping Core", session.Tap("imagebutton: assignment_tabicon"));
+                using (var session = AppSession.Start(withApi: false, settings: new Dictionary<string, string> { { "services.fake", "true" } }))
+                {
+                    Assert.StartsWith("page: DashboardPage", session.LogInToDashboard());
+                    Assert.Contains("label: Certificate of Competency", session.Tap("imagebutton: document_tabicon"));
+                    Assert.Contains("label: Starlord Shipping Core", session.Tap("imagebutton: assignment_tabicon"));
+                }
+            }
+            finally
+            {
+                FakeMemberData.Members.Clear();
+                FakeMemberData.Members.AddRange(JsonConvert.DeserializeObject<List<Member>>(members));
             }
         }
     }
