@@ -10,5 +10,6 @@ url=$(echo "$endpoint" | sed 's|\(https\?://[^/]*\).*|\1|')
 dotnet stubs/RalraTixApi/bin/Debug/net10.0/RalraTixApi.dll --urls "$url" >/dev/null 2>&1 &
 api=$!
 trap 'kill $api 2>/dev/null' EXIT
-for i in $(seq 1 50); do curl -s -o /dev/null -X POST "$url/api/StartSession" && break; sleep 0.2; done
+hostport=${url#*://}
+for i in $(seq 1 50); do (echo > "/dev/tcp/${hostport%:*}/${hostport##*:}") 2>/dev/null && break; sleep 0.2; done
 dotnet stubs/HeadlessHost/bin/Debug/net10.0/HeadlessHost.dll
