@@ -268,7 +268,7 @@ namespace RalraTix
         #endregion Methods
         public override void OnNavigatingTo(NavigationParameters parameters)
         {
-            // Reloads when the caller asks for GetData or when returning by back navigation, so
+            // Reloads when the caller asks for Reload or when returning by back navigation, so
             // edits made on the details page show up here.
             if ((parameters.ContainsKey(CommonNavigationParameterName.PageAction.ToString()) &&
             (CommonPageAction)parameters[CommonNavigationParameterName.PageAction.ToString()] == CommonPageAction.Reload)

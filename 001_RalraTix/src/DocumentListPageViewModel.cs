@@ -212,7 +212,7 @@ namespace RalraTix
         }
 
         /// <summary>
-        /// Reloads only when PageAction is RefreshData or when returning by back navigation; any
+        /// Reloads only when PageAction is Reload or when returning by back navigation; any
         /// other arrival keeps the current list.
         /// </summary>
         public override void OnNavigatingTo(NavigationParameters parameters)

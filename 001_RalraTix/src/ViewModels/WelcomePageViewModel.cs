@@ -56,7 +56,7 @@ namespace RalraTix.ViewModels
         }
 
         /// <summary>
-        /// ClearSessions, sent by logout, resets the application before the page appears.
+        /// The Logout page action, sent on logging out, resets the application before the page appears.
         /// </summary>
         public override void OnNavigatingTo(NavigationParameters parameters)
         {
