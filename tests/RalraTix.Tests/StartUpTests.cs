@@ -1,9 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using HeadlessHost;
 using Xunit;
 
 namespace RalraTix.Tests
@@ -27,40 +21,20 @@ namespace RalraTix.Tests
         [Fact]
         public void WelcomePageShowsAndLoginOpensTheLoginPage()
         {
-            var home = Path.Combine(Path.GetTempPath(), "ralratix-" + Guid.NewGuid().ToString("N"));
-            try
+            // No web API: the session the app starts fails at once.
+            using (var session = AppSession.Start(withApi: false))
             {
-                using (var phone = Phone.Start(new Dictionary<string, string> { { "api.endpoint", UnusedEndpoint() } }, home))
-                {
-                    var screen = phone.WaitFor("page: WelcomePage", TimeSpan.FromSeconds(10));
-                    Assert.StartsWith("page: WelcomePage", screen);
-                    Assert.Contains("1 button: LOGIN", screen);
-                    Assert.Contains("label: Don't have an account? Sign Up now", screen);
+                var screen = session.WaitFor("page: WelcomePage");
+                Assert.StartsWith("page: WelcomePage", screen);
+                Assert.Contains("1 button: LOGIN", screen);
+                Assert.Contains("label: Don't have an account? Sign Up now", screen);
 
-                    screen = phone.Do("tap 1");
+                screen = session.Do("tap 1");
 
-                    Assert.StartsWith("page: LogInPage", screen);
-                    Assert.Contains("entry: (Email Address)", screen);
-                    Assert.Contains("entry: (Password)", screen);
-                }
+                Assert.StartsWith("page: LogInPage", screen);
+                Assert.Contains("entry: (Email Address)", screen);
+                Assert.Contains("entry: (Password)", screen);
             }
-            finally
-            {
-                if (Directory.Exists(home))
-                    Directory.Delete(home, true);
-            }
-        }
-
-        /// <summary>
-        /// A local address nothing listens on, so the session the app starts fails at once.
-        /// </summary>
-        private static string UnusedEndpoint()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return "http://127.0.0.1:" + port + "/api/";
         }
     }
 }
