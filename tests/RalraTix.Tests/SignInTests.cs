@@ -80,7 +80,7 @@ namespace RalraTix.Tests
         }
 
         [Fact]
-        public void LogOutForgetsTheSignInAndStartsANewGuestSession()
+        public void LogOutForgetsTheSignInAndStartsANewGuestSessionInWhichTheMenuOpensAfterANewSignIn()
         {
             using (var session = AppSession.Start())
             {
@@ -92,6 +92,13 @@ namespace RalraTix.Tests
                 var state = UnityResolver.Instance.Resolve<IRalraTixClientState>();
                 Assert.False(state.IsAuthenticated);
                 Assert.NotNull(state.SessionToken);
+
+                // The menu of the first sign-in is still subscribed to the hamburger; it must not throw.
+                session.LogInToDashboard();
+                screen = session.Tap("imagebutton: hamburger");
+                Assert.DoesNotContain("crash:", screen);
+                Assert.StartsWith("page: ContentPage \"Menu\"", screen);
+                Assert.Contains("label: Hello", screen);
             }
         }
     }

@@ -240,7 +240,7 @@ namespace RalraTix.ViewModels
             }
         }
 
-        public Member Member => (Member)_state.Member;
+        public Member Member => _state.Member as Member;
 
         #endregion
 
