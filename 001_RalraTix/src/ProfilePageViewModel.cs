@@ -339,7 +339,7 @@ namespace RalraTix
 
                 // State takes the edited member only after both the basic and contact calls
                 // succeed.
-                _state.Member = MainAccordionViewModel.Member;
+                _state.Member = MainAccordionViewModel.Member.JsonClone();
 
                 // Education is deleted on the server only when it already has a server id
                 // (EducationId != 0) and both its level and institution were cleared. A cleared

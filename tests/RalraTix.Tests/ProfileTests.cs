@@ -97,6 +97,26 @@ namespace RalraTix.Tests
         }
 
         [Fact]
+        public void CancelOnAnEditAfterASaveLeavesTheSavedValueForTheReopenedProfile()
+        {
+            using (var session = OpenProfile())
+            {
+                session.Tap("imagebutton: toolbar_edit_icon");
+                session.Type("entry: Demo", "Dora");
+                session.Tap("button: SAVE");
+                session.Tap("imagebutton: toolbar_edit_icon");
+                session.Type("entry: Dora", "Eve");
+                session.Tap("button: CANCEL");
+
+                session.Tap("imagebutton: back_arrow");
+                session.Tap("imagebutton: hamburger");
+                var screen = session.Tap("label: Profile");
+                Assert.Contains("label: Dora", screen);
+                Assert.DoesNotContain("label: Eve", screen);
+            }
+        }
+
+        [Fact]
         public void EducationIsEditedDeletedAndAddedInTheFreeSlot()
         {
             using (var session = OpenProfile("Education"))
