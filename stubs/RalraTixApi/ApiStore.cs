@@ -88,9 +88,19 @@ namespace RalraTixApi
             _nextOfKins.ForEach(x => x.CountryId = LookupId(LookupCategory.COUNTRIES, x.Country));
             // The samples name the issuers of documents in text only; each gets the id that a search gives that name.
             _documents.ForEach(x => x.IssuedById = x.IssuedBy == null ? 0 : SearchId(SearchMode.ServiceProvider + ":" + x.IssuedBy.ToLowerInvariant()));
-            // The samples give the document types no sub type, which the app requires on save: each gets one of its name.
+            // The samples give the document types no sub type, which the app requires on save: each gets one of its name,
+            // which the sample documents of that type carry as stored documents would.
             foreach (var type in _settings.Where(x => x.CategoryId == LookupCategory.DOCUMENTTYPES && x.ParentId == 0).ToList())
-                _settings.Add(new Setting { CategoryId = type.CategoryId, LookupId = _settings.Max(x => x.LookupId) + 1, Value = type.Value, ParentId = type.LookupId });
+            {
+                var subType = new Setting { CategoryId = type.CategoryId, LookupId = _settings.Max(x => x.LookupId) + 1, Value = type.Value, ParentId = type.LookupId };
+                _settings.Add(subType);
+                foreach (var document in _documents.Where(x => x.DoctypeId == type.LookupId))
+                {
+                    document.DocSubtypeId = subType.LookupId;
+                    document.SubDocumentType = subType.Value;
+                }
+            }
+            _documents.ForEach(x => x.ColorCode = AlertColour(x));
             _assignments.ForEach(x => x.MemberId = x.MemberId == 0 ? SampleMemberId : x.MemberId);
             // Reminder ids are shared by alerts and events, so UpdateMemberAction can find either.
             var reminderId = 0;
@@ -442,6 +452,13 @@ namespace RalraTixApi
             return Found(_documents.FirstOrDefault(x => x.MemberId == memberId && x.DocId == docId), "document");
         }
 
+        /// <summary>The alert colour of a document: red once expired, orange from its high alert date, else yellow.</summary>
+        private static string AlertColour(Document document)
+        {
+            var now = DateTime.UtcNow;
+            return document.ExpiryDate <= now ? "R" : document.HighAlertDate <= now ? "O" : "Y";
+        }
+
         /// <summary>
         /// Adds (old null) or replaces a document. The attachment is a completed upload named by referencenumber,
         /// else the posted filecontent, else the old attachment while the document still names a file.
@@ -455,8 +472,7 @@ namespace RalraTixApi
             document.DocumentType = Name(LookupCategory.DOCUMENTTYPES, document.DoctypeId) ?? document.DocumentType;
             document.IssuedCountry = Name(LookupCategory.COUNTRIES, document.IssuedCountryId) ?? document.IssuedCountry;
             document.DocumentIcon = document.DocumentIcon ?? old?.DocumentIcon ?? _documentIcon;
-            var now = DateTime.UtcNow;
-            document.ColorCode = document.ExpiryDate <= now ? "R" : document.HighAlertDate <= now ? "O" : "Y";
+            document.ColorCode = AlertColour(document);
             var attachment = document.ReferenceNumber != null ? _uploads.GetValueOrDefault(document.ReferenceNumber) : null;
             if (attachment != null)
                 _uploads.Remove(document.ReferenceNumber);

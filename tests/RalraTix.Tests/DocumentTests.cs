@@ -129,11 +129,13 @@ namespace RalraTix.Tests
         }
 
         [Fact]
-        public void EditSavesTheChangeAndTheListShowsItWhenThePageCloses()
+        public void EditAfterACancelledEditSavesTheChangeAndTheListShowsItWhenThePageCloses()
         {
             using (var session = AppSession.Start())
             {
                 Open(session, "Passport");
+                session.Tap("imagebutton: EditIcon");
+                Assert.StartsWith("page: DocumentDetailsPage \"View Document\"", session.Tap("button: CANCEL"));
                 var screen = session.Tap("imagebutton: EditIcon");
                 Assert.StartsWith("page: DocumentDetailsPage \"Edit Document\"", screen);
                 session.Type("entry: Passport", "French Passport");
