@@ -31,7 +31,7 @@ namespace RalraTix.Common.Helpers
                         return true;
                     }
 
-                    Task.Delay(retryInterval).Wait();
+                    await Task.Delay(retryInterval);
                 }
                 catch (Exception ex)
                 {
@@ -42,7 +42,7 @@ namespace RalraTix.Common.Helpers
                         exceptions.Add(ex);
                     }
 
-                    Task.Delay(retryInterval).Wait();
+                    await Task.Delay(retryInterval);
                 }
             }
 
