@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Runtime.Loader;
 using System.Threading.Tasks;
 using RalraTix.Common.Interfaces;
 using RalraTix.Common.Models;
@@ -44,6 +46,26 @@ namespace RalraTix.Tests
 
             await service.DeleteAssignment(1, 901, 1);
             Assert.DoesNotContain((await service.GetAssignmentList(1)).GetData(), x => x.AssignmentId == 901);
+        }
+
+        [Fact]
+        public void TheSampleAssignmentsLoadOnADeviceSetToAnotherLanguage()
+        {
+            // A fresh copy of the fake part, so its sample data is built in Arabic (Saudi Arabia).
+            var context = new AssemblyLoadContext("fresh", true);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+            try
+            {
+                var data = context.LoadFromAssemblyPath(typeof(FakeAssignmentData).Assembly.Location).GetType(typeof(FakeAssignmentData).FullName);
+                var assignments = (List<Assignment>)data.GetProperty(nameof(FakeAssignmentData.Assignments)).GetValue(null);
+                Assert.Equal(new DateTime(2015, 7, 4), assignments[0].StartDate);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                context.Unload();
+            }
         }
     }
 

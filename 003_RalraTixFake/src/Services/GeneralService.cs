@@ -26,8 +26,9 @@ namespace RalraTix.Fake.Services
             var fileContent = ImageHelpers.ImageResourceToBytes(resourcePath);
             var response = FakeMediaData.Medias.Where(x => x.ContentTypeId == contentType).ToList();
             // The first match in the shared list keeps these bytes for later calls; with no match
-            // for the type, this dereferences null.
-            response.FirstOrDefault().FileContent = fileContent;
+            // for the type, the list comes back empty.
+            if (response.Any())
+                response[0].FileContent = fileContent;
             return response.AsServiceResponse();
         }
 
