@@ -83,9 +83,8 @@ namespace RalraTix
             try
             {
                 var response =
-                    await Container.Resolve<RalraTix.Common.Interfaces.ILocalAuthenticationManager>().StartSession().ConfigureAwait(false);
-                // After ConfigureAwait(false), this assignment and the catch below may run off the
-                // UI thread.
+                    await Container.Resolve<RalraTix.Common.Interfaces.ILocalAuthenticationManager>().StartSession();
+                // Resumes on the UI thread, so this assignment and the catch below run there.
                 Container.Resolve<IMainViewModel>().IsSessionStarted = response;
             }
             catch (System.Exception ex)

@@ -105,6 +105,9 @@ namespace RalraTix
 
                 // Reached only with a non-null value that differs from the current selection.
                 if (_selectedAssignment == value) return;
+                // Stored before the reset to null below, which then clears it so the same row can be
+                // tapped again.
+                SetProperty(ref _selectedAssignment, value);
                 // The details page reads the action, id and type under these enum-derived keys, so
                 // the names must match what it expects.
                 var aggregatedUserParameters = new NavigationParameters
@@ -129,8 +132,7 @@ namespace RalraTix
                     // NavigateAsync is not awaited, so the catch below sees only synchronous
                     // failures and the loading dialog is hidden before navigation finishes.
                     _navigationService.NavigateAsync("AssignmentDetailsPage", aggregatedUserParameters, true);
-                    // Re-enters this setter with null, which clears the field before the final
-                    // SetProperty below stores the tapped item again.
+                    // Re-enters this setter with null, which clears the stored selection.
                     SelectedAssignment = null;
                 }
                 catch (Exception ex)
@@ -140,8 +142,6 @@ namespace RalraTix
                 {
                     _userDialogs.HideLoading();
                 }
-
-                SetProperty(ref _selectedAssignment, value);
             }
         }
 
@@ -236,6 +236,8 @@ namespace RalraTix
                     Value = "All",
                     LookupId = -1
                 });
+                // Raised again now that "All" is in the list, which the setter's change did not hold.
+                RaisePropertyChanged(() => AssignmentTypes);
                 // Type setup still runs after a failed list load, so the filter is populated
                 // either way.
                 SelectedAssignmentType = AssignmentTypes[0];

@@ -73,6 +73,9 @@ namespace RalraTix
                     return;
                 }
                 if (Equals(_selectedDocument, value)) return;
+                // Stored before the reset to null below, which then clears it so the same item can
+                // be tapped again.
+                SetProperty(ref _selectedDocument, value);
                 var navParams = new NavigationParameters
                 {
                     { DocumentDetailsPageViewModel.NavigationParameterName.DocumentPageAction.ToString(),DocumentDetailsPageViewModel.DocumentPageAction.ViewDocument },
@@ -93,9 +96,6 @@ namespace RalraTix
                 {
                     _userDialogs.HideLoading();
                 }
-                // Runs after the reset to null above, so the stored selection ends up being the
-                // tapped item; a second tap on that same item stops at the equality check.
-                SetProperty(ref _selectedDocument, value);
             }
         }
 

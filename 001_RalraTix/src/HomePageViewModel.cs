@@ -208,9 +208,20 @@ namespace RalraTix
                 // shown but not sent.
                 if (_selectedStatus != null && value.StatusId != null)
                 {
-                    // Runs in the background without being awaited, so a failed update shows up
-                    // only through the alert inside UpdateMemberStatus.
-                    Task.Run(() => UpdateMemberStatus(_mainViewModel.Member.MemberId, value));
+                    // Runs on the UI thread without being awaited. A failed update shows the alert
+                    // inside UpdateMemberStatus, and an exception is shown and logged here.
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        try
+                        {
+                            await UpdateMemberStatus(_mainViewModel.Member.MemberId, value);
+                        }
+                        catch (Exception ex)
+                        {
+                            await _pageDialogService.DisplayAlertAsync("Warning", ex.Message, "OK");
+                            _logger.LogAction(ex, LogType.Exception);
+                        }
+                    });
                 }
                 SetProperty(ref _selectedStatus, value);
             }
@@ -234,9 +245,9 @@ namespace RalraTix
             _userDialogs.ShowLoading("Loading Profile");
             try
             {
-                // Loading is hidden in a continuation, so it closes even when navigation faults.
-                // The catch block hides it again in that case.
-                await _navigationService.NavigateAsync("ProfilePage").ContinueWith((task) => _userDialogs.HideLoading());
+                // A faulted navigation goes to the catch block, which hides the loading.
+                await _navigationService.NavigateAsync("ProfilePage");
+                _userDialogs.HideLoading();
             }
             catch (Exception o)
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Prism.Navigation;
 using Prism.Services;
@@ -349,10 +350,10 @@ namespace RalraTix
                       string.IsNullOrEmpty(EducationViewModel.Education.Institution) &&
                       EducationViewModel.Education.EducationId != 0)
                     {
-                    // DeleteEducationFromApi is async void and is not awaited, so Save moves on
-                    // before the delete finishes. A failed delete shows its alert separately and
-                    // does not stop the save.
-                    DeleteEducationFromApi(EducationViewModel.Education, "Error Deleting Education 1");
+                    // Awaited, so the profile is fetched again only after the delete. A failed
+                    // delete shows its alert and does not stop the save; an exception ends in the
+                    // catch below.
+                    await DeleteEducationFromApi(EducationViewModel.Education, "Error Deleting Education 1");
                     // The cleared slot gets a fresh Education tied to the member, so the form
                     // shows an empty entry with id 0 after the delete.
                     EducationViewModel.Education = new Education { MemberId = _mainViewModel.Member.MemberId };
@@ -366,9 +367,8 @@ namespace RalraTix
 
                     if (!JsonHelper.JsonCompare(EducationViewModel.Education, education))
                     {
-                        // Not awaited: the local state below is updated even if the server rejects
-                        // the change.
-                        UpdateEducationFromApi(EducationViewModel.Education, "Error Updating Education 1");
+                        // The local state below is updated even if the server rejects the change.
+                        await UpdateEducationFromApi(EducationViewModel.Education, "Error Updating Education 1");
 
                         // Remove(null) returns false without throwing, so a new entry is simply
                         // added to the list.
@@ -383,7 +383,7 @@ namespace RalraTix
                 string.IsNullOrEmpty(EducationViewModel.Education2.Institution) &&
                 EducationViewModel.Education2.EducationId != 0)
                 {
-                    DeleteEducationFromApi(EducationViewModel.Education2, "Error Deleting Education 2");
+                    await DeleteEducationFromApi(EducationViewModel.Education2, "Error Deleting Education 2");
                     EducationViewModel.Education2 = new Education { MemberId = _mainViewModel.Member.MemberId };
                 }
                 else
@@ -392,7 +392,7 @@ namespace RalraTix
 
                     if (!JsonHelper.JsonCompare(EducationViewModel.Education2, education))
                     {
-                        UpdateEducationFromApi(EducationViewModel.Education2, "Error Updating Education 2");
+                        await UpdateEducationFromApi(EducationViewModel.Education2, "Error Updating Education 2");
 
                         _state.Educations.Remove(education);
                         _state.Educations.Add(EducationViewModel.Education2);
@@ -448,8 +448,7 @@ namespace RalraTix
                 var serviceResponseForGetMemberProfile = await _memberService.GetProfile(_mainViewModel.Member.MemberId);
                 var profile = serviceResponseForGetMemberProfile.GetData<MemberProfile>(null);
                 // The server list replaces the local education cache, including the changes made
-                // above. Because the delete and update calls are not awaited, this request can be
-                // sent before they reach the server.
+                // above, which have reached the server by now.
                 _state.Educations = profile.EducationDetails;
                 // The form gets a clone sorted newest StartDate first, so edits in the form do not
                 // change _state.Educations until the next save.
@@ -472,10 +471,10 @@ namespace RalraTix
         }
 
         /// <summary>
-        /// Async void: the caller cannot await this or see its exceptions, and its return only ends
-        /// this method. The cached entry is removed only after the server reports success.
+        /// Its return only ends this method, not the save. The cached entry is removed only after
+        /// the server reports success.
         /// </summary>
-        private async void DeleteEducationFromApi(Education education, string deleteErrorMessage)
+        private async Task DeleteEducationFromApi(Education education, string deleteErrorMessage)
         {
             var serviceResponseForMemberProfileEducationDelete = await _memberService.DeleteEducation(_mainViewModel.Member.MemberId, education.EducationId);
 
@@ -500,7 +499,7 @@ namespace RalraTix
         /// Nothing is sent when institution, specialization and level are all empty, so blank new
         /// entries are never created on the server.
         /// </summary>
-        private async void UpdateEducationFromApi(Education education, string updateErrorMessage)
+        private async Task UpdateEducationFromApi(Education education, string updateErrorMessage)
         {
             if (!string.IsNullOrEmpty(education.Institution) ||
                  !string.IsNullOrEmpty(education.Specialization) ||

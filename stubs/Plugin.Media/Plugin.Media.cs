@@ -10,10 +10,12 @@ using Plugin.Media.Abstractions;
 namespace Plugin.Media.Abstractions
 {
     /// <summary>
-    /// A picked or taken photo, as a file.
+    /// A picked or taken photo, as a file. Once disposed, its stream can no longer be opened.
     /// </summary>
-    public class MediaFile
+    public class MediaFile : IDisposable
     {
+        private bool _disposed;
+
         internal MediaFile(string path)
         {
             Path = path;
@@ -23,7 +25,14 @@ namespace Plugin.Media.Abstractions
 
         public Stream GetStream()
         {
+            if (_disposed)
+                throw new ObjectDisposedException(nameof(MediaFile));
             return File.OpenRead(Path);
+        }
+
+        public void Dispose()
+        {
+            _disposed = true;
         }
     }
 

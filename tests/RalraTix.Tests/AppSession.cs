@@ -59,12 +59,11 @@ namespace RalraTix.Tests
             return Tap("button: LOGIN");
         }
 
-        /// <summary>Logs in and closes the menu that opens after login, showing the dashboard.</summary>
+        /// <summary>Logs in and waits for the dashboard.</summary>
         public string LogInToDashboard()
         {
             LogIn();
-            Phone.WaitFor("page: ContentPage \"Menu\"", TimeSpan.FromSeconds(10));
-            return Do("back");
+            return Phone.WaitFor("page: DashboardPage", TimeSpan.FromSeconds(10));
         }
 
         public string Do(string command)

@@ -40,6 +40,10 @@ namespace RalraTix.Tests
                 var rotation = screen.Substring(screen.IndexOf("label: Rotational"));
                 foreach (var date in new[] { "01 Mar 2025", "01 Apr 2025", "01 May 2025" })
                     Assert.Contains("label: " + date, rotation);
+
+                // Back on the list, the same row opens again.
+                Assert.StartsWith("page: DashboardPage", session.Do("back"));
+                Assert.StartsWith("page: AssignmentDetailsPage \"View Assignment\"", session.Tap("label: Ocean Star"));
             }
         }
 
@@ -63,6 +67,8 @@ namespace RalraTix.Tests
                 session.Type("(Search)", "MV Aurora");
                 session.Type("(Search)", "Second Officer");
                 session.Type("(Flag)", "Panama");
+                // Rotation rows of a week each; the last one ends today and shows it.
+                Assert.Contains("entry: " + DateTime.Today.ToString("dd/MM/yyyy"), session.Tap("imagebutton: UncheckedIcon"));
                 Assert.Contains("alert: Success: Assignment Saved", session.Tap("button: SAVE"));
 
                 screen = session.Do("answer OK");
@@ -93,6 +99,13 @@ namespace RalraTix.Tests
                 var saved = session.Ask("GetAssignmentDetails", new { assignmentid = id, assignmenttype = 0 });
                 Assert.Equal("Ocean Star Lines", (string)saved["company"]);
                 Assert.Equal(2, saved["rotationalassignments"].Count());
+
+                // A save the server refuses (the assignment is gone) warns instead of reporting success.
+                session.Tap("imagebutton: EditIcon");
+                session.Ask("DeleteAssignment", new { memberid = 1, assignmentid = id, assignmenttype = 0 });
+                screen = session.Tap("button: SAVE");
+                Assert.Contains("alert: Warning:", screen);
+                Assert.DoesNotContain("Success", screen);
             }
         }
 

@@ -50,8 +50,9 @@ namespace RalraTix.Tests
         {
             using (var session = AppSession.Start())
             {
-                session.LogIn();
-                var screen = session.WaitFor("page: ContentPage \"Menu\"");
+                session.LogInToDashboard();
+                var screen = session.Tap("imagebutton: hamburger");
+                Assert.StartsWith("page: ContentPage \"Menu\"", screen);
                 Assert.Contains("label: Demo", screen);
                 Assert.Contains("image: (image)", screen);
                 Assert.StartsWith("page: DashboardPage", session.Do("back"));

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -133,17 +134,29 @@ namespace RalraTix.Tests
         {
             using (var session = AppSession.Start())
             {
+                // Issued by a typed-in (custom) entry that has an id.
+                var passport = (JObject)session.Ask("GetDocumentDetails", new { memberid = 1, docid = (int)Server(session, "Passport")["docid"] });
+                passport["issuedby"] = null;
+                passport["issuedbyid"] = 0;
+                passport["issuedbyex"] = "Harbour Agent";
+                passport["issuedbyexid"] = 7;
+                session.Ask("ModifyDocument", passport);
                 Open(session, "Passport");
                 session.Tap("imagebutton: EditIcon");
                 Assert.StartsWith("page: DocumentDetailsPage \"View Document\"", session.Tap("button: CANCEL"));
                 var screen = session.Tap("imagebutton: EditIcon");
                 Assert.StartsWith("page: DocumentDetailsPage \"Edit Document\"", screen);
                 session.Type("entry: Passport", "French Passport");
+                // A new name typed over it is not linked to the earlier entry's id.
+                session.Type("entry: Harbour Agent", "Quay Agent");
                 Assert.Contains("alert: Success: Document Updated", session.Tap("button: SAVE"));
                 screen = session.Do("answer OK");
                 Assert.StartsWith("page: DocumentDetailsPage \"View Document\"", screen);
                 Assert.Contains("label: French Passport", screen);
-                Assert.Equal("533401264", (string)Server(session, "French Passport")["referenceno"]);
+                var saved = Server(session, "French Passport");
+                Assert.Equal("533401264", (string)saved["referenceno"]);
+                Assert.Equal("Quay Agent", (string)saved["issuedbyex"]);
+                Assert.Equal(0, (int)saved["issuedbyexid"]);
 
                 screen = session.Tap("imagebutton: BackArrow");
                 Assert.StartsWith("page: DashboardPage", screen);
@@ -170,7 +183,8 @@ namespace RalraTix.Tests
         [Fact]
         public void AttachmentsFromTheGalleryAndTheCameraAreUploadedAndSavedAndClearingDeletesThem()
         {
-            var media = Path.Combine(Path.GetTempPath(), "ralratix-media-" + Guid.NewGuid().ToString("N"));
+            // A folder name with a dot, as app storage paths have.
+            var media = Path.Combine(Path.GetTempPath(), "ralratix.media-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(media);
             File.Copy(Directory.GetFiles(Path.Combine(Root(), "001_RalraTix", "src", "Resources", "Images", "Views", "DocumentListPage"), "*.png")[0], Path.Combine(media, "photo.png"));
             Environment.SetEnvironmentVariable("RALRATIX_MEDIA", media);
@@ -188,9 +202,11 @@ namespace RalraTix.Tests
                         Assert.Contains("imagebutton: RemoveIcon", screen);
                         Assert.Contains("alert: Success: Document Updated", session.Tap("button: SAVE"));
                         session.Do("answer OK");
-                        var name = (string)session.Ask("GetDocumentDetails", new { memberid = 1, docid = id })["filename"];
+                        var details = session.Ask("GetDocumentDetails", new { memberid = 1, docid = id });
+                        var name = (string)details["filename"];
                         Assert.Contains("label: " + name, session.Phone.Screen);
                         Assert.EndsWith(picker == "CameraIcon" ? ".jpg" : "photo.png", name);
+                        Assert.Equal(picker == "CameraIcon" ? "jpg" : "png", (string)details["fileextension"]);
                         Assert.Equal(bytes, (byte[])session.Ask("PreviewDocument", new { docid = id })["filecontent"]);
                     }
 
@@ -235,6 +251,13 @@ namespace RalraTix.Tests
                 Assert.NotNull(view.PhotoAttachmentImageSource);
                 Assert.Equal(image, view.Attachment.FileContent);
                 Assert.StartsWith("page: DocumentDetailsPage", session.Tap("imagebutton: BackArrow"));
+
+                // An attachment the server can no longer give: an empty page, no loading overlay left.
+                session.Ask("DeleteDocument", new { memberid = 1, docid = 3 });
+                screen = session.Tap("imagebutton: ViewDocumentIcon");
+                Assert.StartsWith("page: ViewAttachmentPage", screen);
+                Assert.DoesNotContain("crash:", screen);
+                Assert.DoesNotContain("loading:", screen);
             }
         }
 
@@ -249,6 +272,17 @@ namespace RalraTix.Tests
                 session.Type("entry: (Search)", "C");
                 session.Tap("row: Consulate General, Paris");
                 Assert.Contains("label: 1st Reminder*", session.Tap("label: Reminder"));
+                // Picked on a phone set to Arabic (Saudi Arabia), whose calendar and AM designator differ.
+                var culture = CultureInfo.DefaultThreadCurrentCulture;
+                CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("ar-SA");
+                try
+                {
+                    Assert.DoesNotContain("crash:", Date(session, 3, "2021-03-01"));
+                }
+                finally
+                {
+                    CultureInfo.DefaultThreadCurrentCulture = culture;
+                }
                 Date(session, 3, "2021-03-02");
                 Date(session, 4, "2021-04-02");
                 Assert.Contains("alert: Success: Document Updated", session.Tap("button: SAVE"));

@@ -18,8 +18,8 @@ namespace RalraTix.Tests
         private static AppSession OpenProfile(params string[] sections)
         {
             var session = AppSession.Start();
-            session.LogIn();
-            session.WaitFor("label: Profile");
+            session.LogInToDashboard();
+            session.Tap("imagebutton: hamburger");
             session.Tap("label: Profile");
             foreach (var section in sections)
                 session.Tap("label: " + section);

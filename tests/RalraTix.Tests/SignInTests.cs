@@ -26,12 +26,13 @@ namespace RalraTix.Tests
         }
 
         [Fact]
-        public void LogInLandsOnTheDashboardWithTheMenuGreetingTheMember()
+        public void LogInLandsOnTheDashboardWithTheMenuClosedAndTheMenuGreetsTheMember()
         {
             using (var session = AppSession.Start())
             {
-                var screen = session.LogIn();
+                Assert.StartsWith("page: DashboardPage", session.LogIn());
 
+                var screen = session.Tap("imagebutton: hamburger");
                 Assert.StartsWith("page: ContentPage \"Menu\"", screen);
                 Assert.Contains("label: Hello", screen);
                 Assert.Contains("label: Demo", screen);
@@ -74,8 +75,8 @@ namespace RalraTix.Tests
 
             using (var second = AppSession.Start(earlier: first))
             {
-                var screen = second.WaitFor("label: Hello");
-                Assert.Contains("label: Demo", screen);
+                second.WaitFor("page: DashboardPage");
+                Assert.Contains("label: Demo", second.Tap("imagebutton: hamburger"));
             }
         }
 
@@ -84,7 +85,8 @@ namespace RalraTix.Tests
         {
             using (var session = AppSession.Start())
             {
-                session.LogIn();
+                session.LogInToDashboard();
+                session.Tap("imagebutton: hamburger");
                 var screen = session.Tap("label: Logout");
 
                 Assert.StartsWith("page: WelcomePage", session.WaitFor("page: WelcomePage"));

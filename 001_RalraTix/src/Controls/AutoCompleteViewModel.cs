@@ -114,8 +114,9 @@ namespace RalraTix.Controls
                 return new DelegateCommand<string>(async text =>
                 {
                     // Only the first typed character triggers a fetch; longer text returns here
-                    // and leaves the list fetched for that first character in place.
-                    if (text.Length > 1)
+                    // and leaves the list fetched for that first character in place. Null goes on
+                    // to the empty-text branch.
+                    if (text?.Length > 1)
                     {
                         return;
                     }
@@ -192,11 +193,15 @@ namespace RalraTix.Controls
                 else
                 {
                     Item.NewEntry = value;
-                    // NewEntryId is only overwritten by a positive Id, so otherwise it keeps its
-                    // earlier value.
+                    // A typed name that is not a listed custom entry with an id has no id, so an
+                    // earlier entry's id is not kept.
                     if (searchResult?.Id > 0)
                     {
                         Item.NewEntryId = searchResult.Id;
+                    }
+                    else
+                    {
+                        Item.NewEntryId = 0;
                     }
                     Item.ExisitingEntry = null;
                     Item.ExisitingEntryId = 0;

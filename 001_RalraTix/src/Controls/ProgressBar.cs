@@ -24,14 +24,14 @@ namespace RalraTix.Controls
         public Color FrontColor
         {
             get { return ayy; }
-            // The new colour is stored but the fill BoxView keeps the colour it got in the
-            // constructor; setting it later does not repaint the bar.
+            // The new colour is stored and given to the fill BoxView, which repaints the bar.
             set
             {
                 if (Equals(ayy, value))
                     return;
 
                 ayy = value;
+                _progressBoxView.Color = value;
                 OnPropertyChanged(nameof(FrontColor));
             }
         }
@@ -106,11 +106,15 @@ namespace RalraTix.Controls
             // values set through bindings rather than the setter.
             if (propertyName == ProgressProperty.PropertyName)
             {
-                // The text is only set for positive values, so dropping back to 0 keeps the last
-                // percentage shown.
+                // The text is only set for positive values; dropping back to 0 clears it, as at
+                // construction.
                 if (Progress > 0)
                 {
                     _label.Text = $"{Progress}%";
+                }
+                else
+                {
+                    _label.Text = null;
                 }
 
                 AbsoluteLayout.SetLayoutBounds(_progressBoxView, new Rectangle(0, 0, Progress / 100f, 1));

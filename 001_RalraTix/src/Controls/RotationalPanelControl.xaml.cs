@@ -306,8 +306,8 @@ namespace RalraTix.Controls
             // columns line up.
             BoxView boxViewRankName = SetRankUI(activeGridReference, rotationalAssignment, rowIndex);
 
-            // The end date cells are built before the start date cells so the end picker's
-            // NullableDate can be handed to SetStartDateUI for its comparison.
+            // The end date cells are built before the start date cells; the start picker's check
+            // reads the row's end date as it is when the picker closes.
             ExtendedDatePicker datepickerEndDate = 
                 SetEndDateUI(activeGridReference, rotationalAssignment, rowIndex, boxViewRankName.Margin);
             ExtendedDatePicker datepickerStartDate = SetStartDateUI(
@@ -445,9 +445,24 @@ namespace RalraTix.Controls
                 rotationalAssignment.EndDate = SetRotationalDate(entryEndDate, labelViewEndDate, datepickerEndDate);
             };
 
+            // As for the start date: choosing today can raise no DateSelected, so the row text and
+            // model are refreshed when the picker loses focus.
+            datepickerEndDate.Unfocused += (sender, args) =>
+            {
+                if (datepickerEndDate.NullableDate == DateTime.Today)
+                {
+                    rotationalAssignment.EndDate = SetRotationalDate(entryEndDate, labelViewEndDate, datepickerEndDate);
+                }
+            };
+
             // Set after the DateSelected handler is attached, so a loaded date that changes the
             // picker fills the entry and label.
             datepickerEndDate.NullableDate = rotationalAssignment.EndDate;
+            // A stored end date of today may raise no DateSelected, so its text is filled in here.
+            if (rotationalAssignment.EndDate == DateTime.Today)
+            {
+                rotationalAssignment.EndDate = SetRotationalDate(entryEndDate, labelViewEndDate, datepickerEndDate);
+            }
 
             return datepickerEndDate;
         }
@@ -527,10 +542,8 @@ namespace RalraTix.Controls
 
             datepickerStartDate.Unfocused += (sender, args) =>
             {
-                // endDate is the end value captured when this row was built, so later picks on the
-                // end picker are not seen by this check; the end picker's own Unfocused handler
-                // reads both pickers live.
-                if (endDate <= datepickerStartDate?.NullableDate)
+                // The row's end date as it is now, which the end picker keeps up to date.
+                if (rotationalAssignment.EndDate <= datepickerStartDate?.NullableDate)
                 {
                     this.HostingPage().DisplayAlert("Warning", 
                         "End Date must be greater than Start date", "OK");

@@ -278,20 +278,20 @@ namespace RalraTix.Infrastructure
             {
                 // Each property gets one bullet, with its errors joined by newlines. For example,
                 // errors {"FirstName": ["Required"]} turn into "\n• Required".
-                message += $"\n• {string.Join("\n", errors[error])}";
+                var bullet = $"\n• {string.Join("\n", errors[error])}";
                 if (propertiesDisplayName != null)
                 {
                     // Property keys are swapped for display names with plain substring
                     // replacement, so a key that is part of another key or word also gets
-                    // replaced. The whole message built so far is rewritten on each pass.
-                    message = propertiesDisplayName.Aggregate(message,
+                    // replaced. Only the new bullet is rewritten, so earlier ones are not
+                    // replaced again.
+                    bullet = propertiesDisplayName.Aggregate(bullet,
                         (current, propertyDisplayName) =>
                             current.Replace(propertyDisplayName.Key, propertyDisplayName.Value));
                 }
 
-                // SplitCamelCase runs on the whole accumulated message every time through the
-                // loop, not once at the end.
-                message = message.SplitCamelCase();
+                // SplitCamelCase runs on each bullet as it is added.
+                message += bullet.SplitCamelCase();
             }
             
             _errorService.AddError(message, ViewModelError.ErrorAction.Display, ViewModelError.ErrorSeverity.Warning);

@@ -283,8 +283,11 @@ namespace RalraTix.ProfilePageAccordions
             //Validate if user cancelled file picker
             if (pickedPhoto != null)
             {
-                //Convert Stream to Byte
-                var imageContent = pickedPhoto.GetStream().ToByteArray();
+                //Convert Stream to Byte, then release the stream and the picked file
+                byte[] imageContent;
+                using (pickedPhoto)
+                using (var stream = pickedPhoto.GetStream())
+                    imageContent = stream.ToByteArray();
 
                 //Validate file size
                 var mBsize = Helpers.MiscHelpers.ByteArayLengthToMb(imageContent.Length);

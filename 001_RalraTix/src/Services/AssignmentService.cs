@@ -44,10 +44,13 @@ namespace RalraTix.Services
 
         public async Task<ServiceResponse<bool>> ModifyAssignment(Assignment assignment)
         {
-            // This call has no IsOK check, unlike the other change calls. A failed call is only
-            // seen through the null data it yields, so it comes back as a successful response
-            // holding false.
+            // On failure the original error is carried into the bool response, as in the other
+            // change calls.
             var serviceResponse = await _webApiRestClient.PostAsync<Assignment, string>(assignment, "ModifyAssignment");
+
+            if (!serviceResponse.IsOK())
+                return serviceResponse.ToServiceResponse<string, bool>();
+
             // Success means the server returned some string, empty included. Only a null reply
             // counts as false.
             return MiscHelpers.AsServiceResponse(serviceResponse.GetData(null) != null);

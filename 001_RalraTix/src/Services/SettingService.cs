@@ -77,8 +77,8 @@ namespace RalraTix.Services
             // The first row's KeyValue holds a JSON object of string pairs.
             var request = new Dictionary<string, dynamic> { { "mode", SettingMode.Preferences }, { "criteria", new Dictionary<string, dynamic> { { "typeid", memberId }, { "type", 0 } } } };
             var response = await _webApiRestClient.PostAsync<List<SettingKeyValue>>(request, nameof(GetSettings));
-            // An empty list makes FirstOrDefault return null, and the KeyValue access then throws.
-            var preferences = JsonConvert.DeserializeObject<Dictionary<string, string>>(response.GetData<List<SettingKeyValue>>().FirstOrDefault().KeyValue);
+            // An empty list (no stored row) reads as no pairs, so every key takes its default.
+            var preferences = JsonConvert.DeserializeObject<Dictionary<string, string>>(response.GetData<List<SettingKeyValue>>().FirstOrDefault()?.KeyValue ?? "{}");
             // Missing keys fall back to off, a link expiry of 10 and location 0. int.Parse throws
             // on a stored value that is not an integer.
             var memberPrefs = new MemberPreferences

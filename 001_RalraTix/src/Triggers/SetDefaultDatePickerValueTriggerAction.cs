@@ -11,7 +11,7 @@ namespace RalraTix.Triggers
             // or the default) is replaced by the current time, so the picker opens on today.
             if (datepicker.IsFocused == true)
             {
-                if (datepicker.Date == DateTime.Parse("1/1/1900 12:00:00 AM") || datepicker.Date == DateTime.MinValue || datepicker.Date == new DateTime())
+                if (datepicker.Date == new DateTime(1900, 1, 1) || datepicker.Date == DateTime.MinValue || datepicker.Date == new DateTime())
                     datepicker.Date = DateTime.Now;
             }
         }

@@ -536,8 +536,9 @@ namespace RalraTix.ViewModels
                 Assignment.RotationalUnitInWeeks += @int;
             }
             
-            // Periods are rebuilt on every change, even when the assignment is not rotational.
-            await GenerateRotationalAssignments();
+            // Periods are rebuilt on every change of a rotational assignment.
+            if (Assignment.IsRotational)
+                await GenerateRotationalAssignments();
         });
 
         private bool ValidateOnSave () {

@@ -628,6 +628,7 @@ namespace RalraTix.ViewModels
                 var response = await _documentService.GetDocumentDetails(_mainViewModel.Member.MemberId, docId);
                 if (!response.IsOK())
                 {
+                    _userDialogs.HideLoading();
                     await _pageDialogService.DisplayAlertAsync("Warning", !string.IsNullOrEmpty(response.ErrorMessage) ? response.ErrorMessage : "Error Getting Document Details", "OK");
                     _logger.LogAction(new Exception(!string.IsNullOrEmpty(response.ErrorMessage)
                         ? response.ErrorMessage
@@ -639,6 +640,7 @@ namespace RalraTix.ViewModels
                 // field is read.
                 if (Document == null)
                 {
+                    _userDialogs.HideLoading();
                     await _pageDialogService.DisplayAlertAsync("Warning", "This document is not available", "OK");
                     return;
                 }
@@ -856,10 +858,9 @@ namespace RalraTix.ViewModels
         }
         private void DocumentTypeChanged()
         {
-            // FirstOrDefault returns null when no template matches the selected type, and reading
-            // TemplateId on it then throws; when the template list itself is null, template
-            // becomes null and template 1 is treated as inactive.
-            var template = _mainViewModel.DocumentTemplates?.FirstOrDefault(x => x.DocTypeId == SelectedDocumentType.LookupId).TemplateId;
+            // When no template matches the selected type, or the template list itself is null,
+            // template becomes null and template 1 is treated as inactive.
+            var template = _mainViewModel.DocumentTemplates?.FirstOrDefault(x => x.DocTypeId == SelectedDocumentType.LookupId)?.TemplateId;
             // Template 1 switches on the extra required fields checked in ValidateOnSave
             // (reference, dates, place of issue, issued by).
             AddDocumentTemplate1IsActive = template == 1;
@@ -869,79 +870,94 @@ namespace RalraTix.ViewModels
         }
         /// <summary>
         /// Async void: callers cannot await it, so the picker commands return before the upload
-        /// ends and any exception thrown here is not caught by them.
+        /// ends; an exception thrown here is shown and logged, and the file is released at the end.
         /// </summary>
         private async void UploadAttachmentAsync(MediaFile file, string docSource)
         {
-            // Converts every byte to an int before upload, so the payload sent per chunk holds
-            // ints in 0..255, not raw bytes; chunk sizes below count elements, one per original
-            // byte.
-            int[] fileContent = SerialiserHelper.ToByteArray(file.GetStream()).Select(b => (int)b).ToArray();
-            _userDialogs.ShowLoading("Uploading Attachment");
-            var fileName = file.Path.SplitPath().LastOrDefault();
-            var response = await _documentService.BeginUploadAttachment(fileName, fileContent.Length);
-            if (!response.IsOK())
+            try
             {
-                await _pageDialogService.DisplayAlertAsync("Warning", "Failed uploading attachment", "OK");
-                _logger.LogAction(new Exception(!string.IsNullOrEmpty(response.ErrorMessage)
-                    ? response.ErrorMessage
-                    : "Error Begin Upload Attachment"));
-                _userDialogs.HideLoading();
-                return;
-            }
-            // The reference number returned by the begin call ties every chunk and the completion
-            // call to the same upload session, and is stored on the document only after completion
-            // succeeds.
-            var referenceNumber = response.Data["referencenumber"].ToString();
-            // Files of one megabyte or more go up in chunks of 1,000,000 elements; smaller files
-            // use 65,536. For example, a 150,000-byte photo becomes three chunks of 65,536, 65,536
-            // and 18,928.
-            int bufferLengthBytes = 1000000;
-            if (fileContent.Length.ByteArayLengthToMb() < 1)
-            {
-                bufferLengthBytes = 65536;
-            }
-            var chunks = SplitArray(fileContent, bufferLengthBytes);
-            var offset = 0;
-            foreach (var chunk in chunks)
-            {
-                // Chunks are sent one at a time in order, awaiting each; the first failure stops
-                // the loop, leaves the upload unfinished and never calls the completion step.
-                var uploadResponse = await _documentService.UploadAttachment(fileName, referenceNumber, offset, chunk);
-                if (!uploadResponse.IsOK())
+                // Converts every byte to an int before upload, so the payload sent per chunk holds
+                // ints in 0..255, not raw bytes; chunk sizes below count elements, one per original
+                // byte.
+                int[] fileContent;
+                using (var stream = file.GetStream())
+                    fileContent = SerialiserHelper.ToByteArray(stream).Select(b => (int)b).ToArray();
+                _userDialogs.ShowLoading("Uploading Attachment");
+                var fileName = file.Path.SplitPath().LastOrDefault();
+                var response = await _documentService.BeginUploadAttachment(fileName, fileContent.Length);
+                if (!response.IsOK())
                 {
                     await _pageDialogService.DisplayAlertAsync("Warning", "Failed uploading attachment", "OK");
-                    _logger.LogAction(new Exception(!string.IsNullOrEmpty(uploadResponse.ErrorMessage)
-                        ? uploadResponse.ErrorMessage
-                        : $"Error Upload Attachment at offset{offset}"));
+                    _logger.LogAction(new Exception(!string.IsNullOrEmpty(response.ErrorMessage)
+                        ? response.ErrorMessage
+                        : "Error Begin Upload Attachment"));
                     _userDialogs.HideLoading();
                     return;
                 }
-                // The offset advances by the full buffer length even for the last, shorter chunk;
-                // this is harmless because nothing is sent after the final chunk. With 65,536-byte
-                // chunks the offsets are 0, 65,536, 131,072.
-                offset += bufferLengthBytes;
-            }
-            var uploadCompleteResponse = await _documentService.CompleteUploadAttachment(fileName, referenceNumber);
-            if (!uploadCompleteResponse.IsOK())
-            {
-                await _pageDialogService.DisplayAlertAsync("Warning", "Failed uploading attachment", "OK");
-                _logger.LogAction(new Exception(!string.IsNullOrEmpty(uploadCompleteResponse.ErrorMessage)
-                    ? uploadCompleteResponse.ErrorMessage
-                    : "Error Upload Attachment Complete"));
+                // The reference number returned by the begin call ties every chunk and the completion
+                // call to the same upload session, and is stored on the document only after completion
+                // succeeds.
+                var referenceNumber = response.Data["referencenumber"].ToString();
+                // Files of one megabyte or more go up in chunks of 1,000,000 elements; smaller files
+                // use 65,536. For example, a 150,000-byte photo becomes three chunks of 65,536, 65,536
+                // and 18,928.
+                int bufferLengthBytes = 1000000;
+                if (fileContent.Length.ByteArayLengthToMb() < 1)
+                {
+                    bufferLengthBytes = 65536;
+                }
+                var chunks = SplitArray(fileContent, bufferLengthBytes);
+                var offset = 0;
+                foreach (var chunk in chunks)
+                {
+                    // Chunks are sent one at a time in order, awaiting each; the first failure stops
+                    // the loop, leaves the upload unfinished and never calls the completion step.
+                    var uploadResponse = await _documentService.UploadAttachment(fileName, referenceNumber, offset, chunk);
+                    if (!uploadResponse.IsOK())
+                    {
+                        await _pageDialogService.DisplayAlertAsync("Warning", "Failed uploading attachment", "OK");
+                        _logger.LogAction(new Exception(!string.IsNullOrEmpty(uploadResponse.ErrorMessage)
+                            ? uploadResponse.ErrorMessage
+                            : $"Error Upload Attachment at offset{offset}"));
+                        _userDialogs.HideLoading();
+                        return;
+                    }
+                    // The offset advances by the full buffer length even for the last, shorter chunk;
+                    // this is harmless because nothing is sent after the final chunk. With 65,536-byte
+                    // chunks the offsets are 0, 65,536, 131,072.
+                    offset += bufferLengthBytes;
+                }
+                var uploadCompleteResponse = await _documentService.CompleteUploadAttachment(fileName, referenceNumber);
+                if (!uploadCompleteResponse.IsOK())
+                {
+                    await _pageDialogService.DisplayAlertAsync("Warning", "Failed uploading attachment", "OK");
+                    _logger.LogAction(new Exception(!string.IsNullOrEmpty(uploadCompleteResponse.ErrorMessage)
+                        ? uploadCompleteResponse.ErrorMessage
+                        : "Error Upload Attachment Complete"));
+                    _userDialogs.HideLoading();
+                    return;
+                }
                 _userDialogs.HideLoading();
-                return;
+                // Attachment fields are set only after the server confirms completion, so a failed
+                // upload leaves the document's previous attachment details untouched.
+                Document.FileName = file.Path.SplitPath().LastOrDefault();
+                Document.ReferenceNumber = referenceNumber;
+                IsAttachmentAvailable = true;
+                // The file name's extension without its dot, e.g. "jpg" for "a/b.c/photo.jpg"; a name
+                // with no dot yields an empty extension.
+                Document.FileExtension = System.IO.Path.GetExtension(file.Path).TrimStart('.');
+                Document.DocSource = docSource;
             }
-            _userDialogs.HideLoading();
-            // Attachment fields are set only after the server confirms completion, so a failed
-            // upload leaves the document's previous attachment details untouched.
-            Document.FileName = file.Path.SplitPath().LastOrDefault();
-            Document.ReferenceNumber = referenceNumber;
-            IsAttachmentAvailable = true;
-            // The extension is set only when the whole path contains exactly one dot; a path such
-            // as "a/b.c/photo.jpg" or one with no dot yields an empty extension.
-            Document.FileExtension = file.Path.Split('.').Length == 2 ? file.Path.Split('.')[1] : "";
-            Document.DocSource = docSource;
+            catch (Exception ex)
+            {
+                _userDialogs.HideLoading();
+                await _pageDialogService.DisplayAlertAsync("Warning", ex.Message, "OK");
+                _logger.LogAction(ex);
+            }
+            finally
+            {
+                file.Dispose();
+            }
         }
 
         /// <summary>

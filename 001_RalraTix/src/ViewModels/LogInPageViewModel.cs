@@ -144,10 +144,13 @@ namespace RalraTix.ViewModels
                 if (!(loginStatus &&
                       _state.IsAuthenticated))
                 {
-                    // The loading overlay must be hidden before the alert, or it stays over the
-                    // dialog.
-                    _userDialogs.HideLoading();
-                    await _pageDialogService.DisplayAlertAsync("Warning", "Login Unsuccessful", "OK");
+                    // Marshalled to the UI thread as in the catch below. The loading overlay must
+                    // be hidden before the alert, or it stays over the dialog.
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        _userDialogs.HideLoading();
+                        await _pageDialogService.DisplayAlertAsync("Warning", "Login Unsuccessful", "OK");
+                    });
                     return;
                 }
 
@@ -222,7 +225,7 @@ namespace RalraTix.ViewModels
         /// </summary>
         public override async void OnNavigatingTo(NavigationParameters parameters)
         {
-            base.OnNavigatedTo(parameters);
+            base.OnNavigatingTo(parameters);
             if (parameters.ContainsKey(CommonNavigationParameterName.PageAction.ToString()))
             {
                 var autoLogin =

@@ -101,6 +101,8 @@ namespace RalraTix.ViewModels
             Name = _mainViewModel.Member.FirstName;
             if (_mainViewModel.Member.Photo != null)
                 ProfileImage = ImageSource.FromStream(() => new MemoryStream(_mainViewModel.Member.Photo));
+            // Held weakly, so a menu left behind by a logout stops handling the event once it is
+            // collected.
             _eventAggregator
                 .GetEvent<MenuButtonClickEvent>()
                 .Subscribe(
@@ -116,7 +118,7 @@ namespace RalraTix.ViewModels
                                 return new MemoryStream(_mainViewModel.Member.Photo);
                             });
                         }
-                    }, true);
+                    }, false);
         }
 
         public DelegateCommand NavigateToAboutCommand
@@ -128,11 +130,10 @@ namespace RalraTix.ViewModels
                     _userDialogs.ShowLoading("Loading");
                     try
                     {
-                        // HideLoading runs in a continuation, so it runs whether the navigation
-                        // succeeds or faults.
+                        // A faulted navigation goes to the catch block, which hides the loading.
                         await _navigationService
-                            .NavigateAsync("AboutPage", null, true)
-                            .ContinueWith(task => { _userDialogs.HideLoading(); });
+                            .NavigateAsync("AboutPage", null, true);
+                        _userDialogs.HideLoading();
                         IsPresented = false;
                     }
                     catch (Exception ex)
@@ -155,11 +156,8 @@ namespace RalraTix.ViewModels
                     try
                     {
                         await _navigationService
-                            .NavigateAsync("ProfilePage", null, true)
-                            .ContinueWith(task =>
-                            {
-                                _userDialogs.HideLoading();
-                            });
+                            .NavigateAsync("ProfilePage", null, true);
+                        _userDialogs.HideLoading();
 
                         IsPresented = false;
                     }
@@ -190,10 +188,8 @@ namespace RalraTix.ViewModels
                         // Tells WelcomePageViewModel to reset the application on arrival.
                         navParams.Add(CommonNavigationParameterName.PageAction.ToString(), CommonPageAction.Logout);
                         await _navigationService.NavigateAsync($"app:///{nameof(WelcomePage)}",
-                            navParams, null, false).ContinueWith(task =>
-                            {
-                                _userDialogs.HideLoading();
-                            });
+                            navParams, null, false);
+                        _userDialogs.HideLoading();
                         IsPresented = false;
                     }
                     catch (Exception ex)

@@ -368,9 +368,9 @@ namespace RalraTix.ViewModels
                 {
                     var documentTypes = await GetSettingData(LookupCategory.DOCUMENTTYPES);
                     // ParentId 0 marks a top-level type. Any other ParentId marks a subtype of
-                    // that type.
-                    DocumentTypes = documentTypes.Where(x => x.ParentId == 0).ToList();
-                    DocumentSubTypes = documentTypes.Where(c => c.ParentId != 0).ToList();
+                    // that type. A failed call leaves both null for a later retry.
+                    DocumentTypes = documentTypes?.Where(x => x.ParentId == 0).ToList();
+                    DocumentSubTypes = documentTypes?.Where(c => c.ParentId != 0).ToList();
                 }
                 if (DocumentTemplates == null)
                 {

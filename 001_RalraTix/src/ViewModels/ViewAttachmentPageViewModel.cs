@@ -105,12 +105,11 @@ namespace RalraTix.ViewModels
 
         public override async void OnNavigatedTo(NavigationParameters parameters)
         {
-            // Calls the base OnNavigatedFrom, not OnNavigatedTo.
-            base.OnNavigatedFrom(parameters);
+            base.OnNavigatedTo(parameters);
             if (parameters.ContainsKey(DocumentDetailsPageViewModel.NavigationParameterName.Document.ToString()))
             {
-                // The loading overlay is hidden only at the end of this block; an exception from
-                // the preview call leaves it shown.
+                // The loading overlay is hidden at the end of this block. A failed preview leaves
+                // Attachment null and the page empty.
                 _userDialogs.ShowLoading("Loading Attachment");
                 Document =
                     (Document)parameters[DocumentDetailsPageViewModel.NavigationParameterName.Document.ToString()];
@@ -118,7 +117,7 @@ namespace RalraTix.ViewModels
                     (Media)(await _documentService.PreviewDocument(Document.DocId))
                     .GetData();
                 // Holds the extension, e.g. ".PDF" from "report.PDF"; compared lower-cased below.
-                var fileName = Path.GetExtension(Attachment.FileName);
+                var fileName = Path.GetExtension(Attachment?.FileName);
                 if (fileName != null)
                 {
                     // Any extension other than .pdf, including an empty one, is treated as an

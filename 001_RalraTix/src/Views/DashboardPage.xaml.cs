@@ -50,19 +50,19 @@ namespace RalraTix.Views
 
         private void SetNavigation()
         {
-            // Passing true keeps a strong reference to this handler, so the subscription lasts as
-            // long as the event aggregator does. A PageName value outside the listed cases throws.
-            _eventAggregator.GetEvent<DashBoardTabClickEvent>().Subscribe((parameter) =>
+            // Passing false holds this page weakly, so a dashboard left behind (e.g. by a logout)
+            // stops handling the event once it is collected. A PageName value outside the listed
+            // cases throws.
+            _eventAggregator.GetEvent<DashBoardTabClickEvent>().Subscribe(async (parameter) =>
             {
                 switch (parameter)
                 {
                     case PageName.DocumentListPage:
-                        // The cached field is not reassigned here, so a page created by this call
-                        // is added to the layout but not kept for later taps.
-                        AddPageToMainLayout(_documentListPage, PageModel.DocumentTabCommand);
+                        // The cached field keeps a page created by this call for later taps.
+                        _documentListPage = await AddPageToMainLayout(_documentListPage, PageModel.DocumentTabCommand);
                         break;
                     case PageName.CalendarListPage:
-                        AddPageToMainLayout(_calendarPage, PageModel.CalendarTabCommand);
+                        _calendarPage = await AddPageToMainLayout(_calendarPage, PageModel.CalendarTabCommand);
                         break;
                     case PageName.JobsListPage:
                         break;
@@ -73,7 +73,7 @@ namespace RalraTix.Views
                     default:
                         throw new ArgumentOutOfRangeException(nameof(parameter), parameter, null);
                 }
-            }, true);
+            }, false);
         }
 
         private void SetHomePageUi()

@@ -14,8 +14,9 @@ namespace RalraTix.Views
         }
 
         /// <summary>
-        /// Read by Prism after each navigation; returning false keeps the menu closed on tablets.
+        /// Read by Prism after each navigation; returning false closes the menu on phones, so it does
+        /// not cover the new page.
         /// </summary>
-        public bool IsPresentedAfterNavigation => !(Device.Idiom == TargetIdiom.Tablet);
+        public bool IsPresentedAfterNavigation => !(Device.Idiom == TargetIdiom.Phone);
     }
 }

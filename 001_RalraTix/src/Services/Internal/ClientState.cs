@@ -431,7 +431,7 @@ namespace RalraTix.Services.Internal
 
       LastLogoutTime = DateTime.MinValue;
       CacheLastUpdated = DateTime.MinValue;
-      AuthToken = new AuthToken();
+      AuthToken = null;
       Member = new Member();
       Locations = new List<Setting>();
       NextOfKins = new List<NextOfKin>();

@@ -50,7 +50,7 @@ namespace RalraTix.Services.Internal
 
         /// <summary>
         /// Errors are handled in the order they were added; after the loop the pending list is
-        /// always moved to TrashCan.
+        /// moved to TrashCan unless ClearErrorsAfterProcessing is off.
         /// </summary>
         public void ProcessErrors()
         {
@@ -77,7 +77,8 @@ namespace RalraTix.Services.Internal
                 TraceHelpers.WriteToTrace(error.Description);
             }
             // Runs after the loop because clearing the list while enumerating it would throw.
-            ErrorClear();
+            if (ClearErrorsAfterProcessing)
+                ErrorClear();
         }
 
         /// <summary>
@@ -103,7 +104,7 @@ namespace RalraTix.Services.Internal
                             {
                                 Description = error.Description,
                                 Title = error.Title ?? error.Severity.ToString(),
-                                ErrorItems = error.ErrorItems?.ToDictionary(x => x, x => x),
+                                ErrorItems = error.ErrorItems?.Distinct().ToDictionary(x => x, x => x),
                                 ViewModelType = GetType(),
                                 Severity = error.Severity
                             };

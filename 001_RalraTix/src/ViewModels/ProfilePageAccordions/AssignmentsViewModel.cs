@@ -128,7 +128,7 @@ namespace RalraTix.ViewModels.ProfilePageAccordions
             }
         }
 
-        private void NavigateToAssignmentDetails(Assignment assignment)
+        private async void NavigateToAssignmentDetails(Assignment assignment)
         {
             var parameters = new NavigationParameters
             {
@@ -145,12 +145,18 @@ namespace RalraTix.ViewModels.ProfilePageAccordions
                     assignment.AssignmentType
                 }
             };
-            // NavigateAsync is not awaited, so HideLoading runs as soon as navigation starts, and
-            // the loading dialog shows only briefly.
+            // NavigateAsync is awaited, so HideLoading runs once navigation ends, and a failure is
+            // shown and logged.
             _userDialogs.ShowLoading("Loading Assignment");
             try
             {
-                _navigationService.NavigateAsync("AssignmentDetailsPage", parameters, true, true);
+                await _navigationService.NavigateAsync("AssignmentDetailsPage", parameters, true, true);
+            }
+            catch (Exception e)
+            {
+                _userDialogs.HideLoading();
+                await _pageDialogService.DisplayAlertAsync("Warning", e.Message, "OK");
+                _logger.LogAction(e);
             }
             finally
             {

@@ -131,7 +131,7 @@ namespace RalraTix.ViewModels.ProfilePageAccordions
         /// Opens the details page in view mode for this document, passing its id under the
         /// parameter names the details page defines.
         /// </summary>
-        private void NavigateToDocumentDetails(Document document)
+        private async void NavigateToDocumentDetails(Document document)
         {
             var navigationParams = new NavigationParameters
             {
@@ -143,7 +143,13 @@ namespace RalraTix.ViewModels.ProfilePageAccordions
 
             try
             {
-                _navigationService.NavigateAsync("DocumentDetailsPage", navigationParams, true);
+                await _navigationService.NavigateAsync("DocumentDetailsPage", navigationParams, true);
+            }
+            catch (Exception ex)
+            {
+                _userDialogs.HideLoading();
+                await _pageDialogService.DisplayAlertAsync("Warning", ex.Message, "OK");
+                _logger.LogAction(ex, LogType.Error);
             }
             finally
             {

@@ -22,8 +22,8 @@ namespace RalraTix.Views.ProfilePageAccordions {
                 if (IsExpanded == value) {
                     return;
                 }
+                // SetValue raises the change that adds or removes the view.
                 SetValue(IsExpandedProperty, value);
-                OnPropertyChanged(nameof(IsExpanded));
             }
         }
 

@@ -23,8 +23,7 @@ namespace RalraTix.Views.ProfilePageAccordions
         {
             base.OnBindingContextChanged();
             var viewModel = this.BindingContext as AssignmentsViewModel;
-            // A null or empty list leaves the layout untouched, so the "No records found." label
-            // stays visible.
+            // A null or empty list shows only the "No records found." label.
             if (viewModel != null && viewModel.AssignmentsList != null && viewModel.AssignmentsList.Count > 0)
             {
                 // Removes that label and any rows from an earlier binding context before the rows
@@ -37,6 +36,12 @@ namespace RalraTix.Views.ProfilePageAccordions
                     cellView.BindingContext = assgnmentItemViewModel;
                     this.mainLayout.Children.Add(cellView);
                 }
+            }
+            else if (viewModel != null)
+            {
+                // Rows of an earlier binding context are removed and the label is shown again.
+                this.mainLayout.Children.Clear();
+                this.mainLayout.Children.Add(this.noRecordsLabel);
             }
         }
     }
