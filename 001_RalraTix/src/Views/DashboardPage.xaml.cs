@@ -53,16 +53,16 @@ namespace RalraTix.Views
             // Passing false holds this page weakly, so a dashboard left behind (e.g. by a logout)
             // stops handling the event once it is collected. A PageName value outside the listed
             // cases throws.
-            _eventAggregator.GetEvent<DashBoardTabClickEvent>().Subscribe(async (parameter) =>
+            _eventAggregator.GetEvent<DashBoardTabClickEvent>().Subscribe((parameter) =>
             {
                 switch (parameter)
                 {
                     case PageName.DocumentListPage:
-                        // The cached field keeps a page created by this call for later taps.
-                        _documentListPage = await AddPageToMainLayout(_documentListPage, PageModel.DocumentTabCommand);
+                        // As a tap on the tab, so the cached field keeps a page created here.
+                        Document_Clicked(null, null);
                         break;
                     case PageName.CalendarListPage:
-                        _calendarPage = await AddPageToMainLayout(_calendarPage, PageModel.CalendarTabCommand);
+                        Calendar_Clicked(null, null);
                         break;
                     case PageName.JobsListPage:
                         break;
