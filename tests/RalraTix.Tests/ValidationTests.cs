@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using RalraTix.Commomn.Validation;
 using RalraTix.Common.Infrastructure;
 using RalraTix.Common.Models;
 using RalraTix.Common.Validation;

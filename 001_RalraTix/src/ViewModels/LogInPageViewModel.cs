@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using RalraTix.Common.Enums;
 using RalraTix.Common.Interfaces;
-using RalraTix.Commomn.Validation;
+using RalraTix.Common.Validation;
 using RalraTix.Infrastructure;
 using RalraTix.Views;
 using PCLAppConfig;

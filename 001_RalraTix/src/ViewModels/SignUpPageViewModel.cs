@@ -1,6 +1,6 @@
 using Acr.UserDialogs;
 using RalraTix.Common.Interfaces;
-using RalraTix.Commomn.Validation;
+using RalraTix.Common.Validation;
 using RalraTix.Infrastructure;
 using Prism.Commands;
 using Prism.Navigation;

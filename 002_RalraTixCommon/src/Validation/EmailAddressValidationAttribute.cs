@@ -1,8 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using System.Text.RegularExpressions;
 
-// The namespace keeps the spelling the login view model imports.
-namespace RalraTix.Commomn.Validation
+namespace RalraTix.Common.Validation
 {
     /// <summary>
     /// Accepts text of the form name@domain.tld with no spaces; null and empty text fail.
