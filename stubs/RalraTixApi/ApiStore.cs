@@ -60,7 +60,7 @@ namespace RalraTixApi
         private readonly byte[] _documentIcon = ImageHelpers.ImageResourceToBytes("RalraTix.Fake.Resources.Images.document_icon.png");
         private readonly Dictionary<int, List<Alert>> _alerts = new Dictionary<int, List<Alert>> { { SampleMemberId, Copy(FakeAlertData.Alerts) } };
         private readonly List<Announcement> _announcements = Copy(FakeAnnouncementData.Announcements);
-        private readonly List<Event> _events = Copy(FakeEventData.Event);
+        private readonly List<Event> _events = Copy(FakeEventData.Events);
         private readonly List<Media> _media = Copy(FakeMediaData.Medias);
 
         public ApiStore()

@@ -9,7 +9,7 @@ namespace RalraTix.Fake.Data
     /// </summary>
     public static class FakeEventData
     {
-        public static List<Event> Event { get; } = SampleEvents;
+        public static List<Event> Events { get; } = SampleEvents;
 
         private static List<Event> SampleEvents
         {

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 
 namespace RalraTix.Fake.Data
 {
-    /// <summary>
-    /// The property name says alerts, but it returns Job items.
-    /// </summary>
     public static class FakeJobData
     {
-        public static List<Job> Alerts { get; } = SampleJobs;
+        public static List<Job> Jobs { get; } = SampleJobs;
 
         private static List<Job> SampleJobs
         {

@@ -16,8 +16,8 @@ namespace RalraTix.Fake.Services
         {
             return new ContentList<Event>()
             {
-                Summary = FakeEventData.Event,
-                Total = FakeEventData.Event.Count
+                Summary = FakeEventData.Events,
+                Total = FakeEventData.Events.Count
             }.AsServiceResponse();
         }
     }

@@ -122,32 +122,32 @@ namespace RalraTix.Fake.Services
 
         public async Task<ServiceResponse<bool>> ModifyProfileBasic(Member member)
         {
-            var member1 = FakeMemberData.Members.FirstOrDefault(x => x.MemberId == member.MemberId);
+            var itemToRemove = FakeMemberData.Members.FirstOrDefault(x => x.MemberId == member.MemberId);
 			// Removing the old record and adding the passed object replaces the whole member by
 			// MemberId, and the replacement goes to the end of the list.
-			FakeMemberData.Members.Remove(member1);
+			FakeMemberData.Members.Remove(itemToRemove);
             FakeMemberData.Members.Add(member);
             return MiscHelpers.AsServiceResponse(true);
         }
 
         public async Task<ServiceResponse<bool>> ModifyProfileNextOfKin(NextOfKin nextOfKin)
         {
-            var member1 = FakeNextOfKinData.NextOfKins.FirstOrDefault(x => x.NextOfKinId == nextOfKin.NextOfKinId);
+            var itemToRemove = FakeNextOfKinData.NextOfKins.FirstOrDefault(x => x.NextOfKinId == nextOfKin.NextOfKinId);
 
             // Matching is by NextOfKinId alone; the incoming object replaces the stored one and
             // goes to the end of the list.
-            FakeNextOfKinData.NextOfKins.Remove(member1);
+            FakeNextOfKinData.NextOfKins.Remove(itemToRemove);
             FakeNextOfKinData.NextOfKins.Add(nextOfKin);
             return MiscHelpers.AsServiceResponse(true);
         }
 
         public async Task<ServiceResponse<bool>> ModifyProfileEducation(Education education)
         {
-            var member1 = FakeEducationData.Educations.FirstOrDefault(x => x.EducationId == education.EducationId);
+            var itemToRemove = FakeEducationData.Educations.FirstOrDefault(x => x.EducationId == education.EducationId);
 
             // Matching is by EducationId alone; the incoming object replaces the stored one and
             // goes to the end of the list.
-            FakeEducationData.Educations.Remove(member1);
+            FakeEducationData.Educations.Remove(itemToRemove);
             FakeEducationData.Educations.Add(education);
             return MiscHelpers.AsServiceResponse(true);
         }
@@ -155,18 +155,18 @@ namespace RalraTix.Fake.Services
         public async Task<ServiceResponse<bool>> DeleteEducation(int memberId, int educationId)
         {
             // Only educationId picks the entry; memberId plays no part in the lookup.
-            var member1 = FakeEducationData.Educations.FirstOrDefault(x => x.EducationId == educationId);
+            var itemToRemove = FakeEducationData.Educations.FirstOrDefault(x => x.EducationId == educationId);
 
-            FakeEducationData.Educations.Remove(member1);
+            FakeEducationData.Educations.Remove(itemToRemove);
             return MiscHelpers.AsServiceResponse(true);
         }
 
         public async Task<ServiceResponse<bool>> ModifyProfileContact(Member member)
         {
-            var member1 = FakeMemberData.Members.FirstOrDefault(x => x.MemberId == member.MemberId);
+            var itemToRemove = FakeMemberData.Members.FirstOrDefault(x => x.MemberId == member.MemberId);
             // Same whole-record replacement as ModifyProfileBasic, so contact edits also overwrite
             // every other member field.
-            FakeMemberData.Members.Remove(member1);
+            FakeMemberData.Members.Remove(itemToRemove);
             FakeMemberData.Members.Add(member);
             return MiscHelpers.AsServiceResponse(true);
         }
