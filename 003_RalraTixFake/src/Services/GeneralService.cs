@@ -5,7 +5,6 @@ using RalraTix.Fake.Data;
 using RalraTix.Fake.Helper;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using Xamariners.Core.Shared.Common.Helpers;
 using static Xamariners.Core.Shared.Common.Helpers.MiscHelpers;
@@ -21,9 +20,7 @@ namespace RalraTix.Fake.Services
         {
             // Only the footer banner resource is loaded, and its bytes are attached to the first
             // matching media item for any content type.
-            var assembly = typeof(MemberService).GetTypeInfo().Assembly;
-            var resourcePath = "RalraTix.Fake.Resources.Images.footerbanner.png";
-            var fileContent = ImageHelpers.ImageResourceToBytes(resourcePath);
+            var fileContent = ImageHelpers.ImageResourceToBytes("RalraTix.Fake.Resources.Images.footerbanner.png");
             var response = FakeMediaData.Medias.Where(x => x.ContentTypeId == contentType).ToList();
             // The first match in the shared list keeps these bytes for later calls; with no match
             // for the type, the list comes back empty.

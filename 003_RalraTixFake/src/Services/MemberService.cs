@@ -5,7 +5,6 @@ using RalraTix.Common.Models;
 using System.Threading.Tasks;
 using Xamariners.Core.Shared.Model.Internal;
 using Xamariners.Core.Shared.Common.Helpers;
-using System.Reflection;
 using RalraTix.Common.Enums;
 using Xamariners.Core.Shared.Common.Model;
 using Xamariners.Core.Shared.Service.Interface.Providers;
@@ -19,7 +18,6 @@ namespace RalraTix.Fake.Services
 
         public MemberService(ICredentialsProvider credentialsProvider)
         {
-            var assembly = typeof(MemberService).GetTypeInfo().Assembly;
             _credentialsProvider = credentialsProvider;
         }
 
