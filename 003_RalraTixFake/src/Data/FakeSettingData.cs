@@ -25,9 +25,9 @@ namespace RalraTix.Fake.Data
                 items.Add(new Setting {CategoryId = LookupCategory.CONTINENTS, LookupId = 1, Value = "Europe"});
                 items.Add(new Setting {CategoryId = LookupCategory.CONTINENTS, LookupId = 2, Value = "Asia"});
                 items.Add(new Setting {CategoryId = LookupCategory.CONTINENTS, LookupId = 3, Value = "America"});
-                // Each category uses its own block of ids: Availability 11–15, MaritalStatus
-                // 21–26, PlaceType 30–33, DocumentType 40–42, Contact 50–52, City 60–62, Reason
-                // 67–70 and Type 80–83.
+                // Each category uses its own block of ids: STATUS 11–15, MARITALSTATUS 21–26,
+                // PlaceType 30–33, DOCUMENTTYPES 40–42, Contact 50–52, COUNTRIES 60–62,
+                // DEPARTMENTS 67–70 and VESSELTYPES 80–83.
                 items.Add(new Setting {CategoryId = LookupCategory.STATUS, LookupId = 11, Value = "Available", ParentId = 0});
                 items.Add(new Setting {CategoryId = LookupCategory.STATUS, LookupId = 12, Value = "On Board", ParentId = 0});
                 items.Add(new Setting {CategoryId = LookupCategory.STATUS, LookupId = 13, Value = "On Study Leave", ParentId = 0});
@@ -50,14 +50,14 @@ namespace RalraTix.Fake.Data
                 items.Add(new Setting {CategoryId = LookupCategory.Contact, LookupId = 50, Value = "British Embassy", ParentId = 0});
                 items.Add(new Setting {CategoryId = LookupCategory.Contact, LookupId = 51, Value = "The President", ParentId = 0});
                 items.Add(new Setting {CategoryId = LookupCategory.Contact, LookupId = 52, Value = "The Hoff", ParentId = 0});
-                // The City rows are the only ones with a non-zero ParentId, which points at
-                // another row. No row shown has LookupId 3, 4 or 5, so those parents are not found
-                // in this list.
+                // The COUNTRIES rows are the only ones with a non-zero ParentId, which points at
+                // another row. Of their parents only LookupId 3 (America) is in this list; 4 and 5
+                // are not found.
                 items.Add(new Setting {CategoryId = LookupCategory.COUNTRIES, LookupId = 60, Value = "France", ParentId = 5});
                 items.Add(new Setting {CategoryId = LookupCategory.COUNTRIES, LookupId = 61, Value = "China", ParentId = 4});
                 items.Add(new Setting {CategoryId = LookupCategory.COUNTRIES, LookupId = 62, Value = "USA", ParentId = 3});
-                // Both Reason and Type begin with an "Others" row. Since the two have different
-                // ids, a value must be looked up together with its category.
+                // Both DEPARTMENTS and VESSELTYPES begin with an "Others" row. Since the two have
+                // different ids, a value must be looked up together with its category.
                 items.Add(new Setting {CategoryId = LookupCategory.DEPARTMENTS, LookupId = 67, Value = "Others", ParentId = 0});
                 items.Add(new Setting {CategoryId = LookupCategory.DEPARTMENTS, LookupId = 68, Value = "Catering Department", ParentId = 0});
                 items.Add(new Setting {CategoryId = LookupCategory.DEPARTMENTS, LookupId = 69, Value = "Deck Department", ParentId = 0});
