@@ -3,7 +3,6 @@ using Unity.Lifetime;
 using RalraTix.Common.Interfaces;
 using RalraTix.Interfaces;
 using RalraTix.Services;
-using RalraTix.Services.Inernal;
 using RalraTix.Services.Internal;
 using RalraTix.Services.Interfaces;
 using RalraTix.ViewModels;

@@ -12,7 +12,7 @@ using Xamariners.Core.Shared.Model.Enums;
 using Xamariners.Core.Shared.Model.Internal;
 using Xamariners.Core.Shared.Service.Interface.Providers;
 
-namespace RalraTix.Services.Inernal
+namespace RalraTix.Services.Internal
 {
     public class LocalAuthenticationManager : ILocalAuthenticationManager
     {
