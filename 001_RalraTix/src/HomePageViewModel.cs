@@ -202,7 +202,7 @@ namespace RalraTix
             {
                 // Null is ignored, so a picker that clears its selection never wipes the member's
                 // status. Selecting the same instance again is also a no-op.
-                if (Equals(_selectedStatus, value) || value == null || (object)_selectedStatus == (object)value) return;
+                if (Equals(_selectedStatus, value) || value == null || _selectedStatus == value) return;
                 // The first assignment, made while the page loads, only shows the stored status.
                 // Only later changes by the user are sent to the server. A status with no id is
                 // shown but not sent.

@@ -114,7 +114,7 @@ namespace RalraTix.ViewModels
                 Document =
                     (Document)parameters[DocumentDetailsPageViewModel.NavigationParameterName.Document.ToString()];
                 Attachment =
-                    (Media)(await _documentService.PreviewDocument(Document.DocId))
+                    (await _documentService.PreviewDocument(Document.DocId))
                     .GetData();
                 // Holds the extension, e.g. ".PDF" from "report.PDF"; compared lower-cased below.
                 var fileName = Path.GetExtension(Attachment?.FileName);

@@ -136,7 +136,7 @@ namespace RalraTix.Views
 
                 // The outgoing view model is saved before the current one is replaced.
                 PageModel.PreviousViewModel = PageModel.CurrentViewModel;
-                PageModel.CurrentViewModel = (ViewModelBase)((BindableObject)page)?.BindingContext;
+                PageModel.CurrentViewModel = (ViewModelBase)page?.BindingContext;
 
                 command?.Execute(pageNavigationMode.ToString());
                 return page;
