@@ -304,11 +304,7 @@ namespace RalraTix.ProfilePageAccordions
                     // The factory builds a fresh MemoryStream over the same byte array each time
                     // it is called, so the image can be loaded more than once without reading a
                     // stream that was already consumed or disposed.
-                    ProfileImage = ImageSource.FromStream(() =>
-                     {
-                         var stream = new MemoryStream(imageContent);
-                         return stream;
-                     });
+                    ProfileImage = ImageSource.FromStream(() => new MemoryStream(imageContent));
                     // The picked bytes are written straight onto the member record, so the new
                     // photo goes with the next save of the member and not only with the preview.
                     Member.Photo = imageContent;

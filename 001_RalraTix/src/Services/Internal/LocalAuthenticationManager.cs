@@ -101,8 +101,7 @@ namespace RalraTix.Services.Internal
                     var seaTimeResponse = await _memberService.GetSeaTimeSummary(memberId);
                     if (seaTimeResponse.IsOK() && !string.IsNullOrEmpty(seaTimeResponse.GetData()))
                     {
-                        var intListData = seaTimeResponse.GetData();
-                        ((Member)_state.Member).SeaTime = StringHelpers.StringToIntList(intListData).ToArray();
+                        ((Member)_state.Member).SeaTime = StringHelpers.StringToIntList(seaTimeResponse.GetData()).ToArray();
                     }
                     else
                     {
