@@ -345,7 +345,7 @@ namespace RalraTix.Controls
             };
             // Edit-only controls bind IsVisible to IsEdit, and the read-only labels bind the
             // inverse, so each cell shows either the editable pair or the label.
-            image_RemoveRow.SetBinding(IsVisibleProperty, new Binding(nameof(DocumentDetailsPageViewModel.IsEdit)));
+            image_RemoveRow.SetBinding(IsVisibleProperty, new Binding(nameof(AssignmentDetailsPageViewModel.IsEdit)));
             // Controls made in code are not children of the control's tree while being set up, so
             // BindingContext is copied explicitly. A later change of the control's BindingContext
             // is not passed on to them.
@@ -381,7 +381,7 @@ namespace RalraTix.Controls
                 VerticalOptions = LayoutOptions.End,
                 Margin = margin
             };
-            boxViewEnd.SetBinding(IsVisibleProperty, new Binding(nameof(DocumentDetailsPageViewModel.IsEdit)));
+            boxViewEnd.SetBinding(IsVisibleProperty, new Binding(nameof(AssignmentDetailsPageViewModel.IsEdit)));
             boxViewEnd.BindingContext = BindingContext;
             boxViewEnd.SetValue(Grid.RowProperty, rowIndex);
             boxViewEnd.SetValue(Grid.ColumnProperty, 4);
@@ -395,7 +395,7 @@ namespace RalraTix.Controls
                 Keyboard = Keyboard.Plain,
                 Style = (Style)Resources["FieldValueEntryStyle"]
             };
-            entryEndDate.SetBinding(IsVisibleProperty, new Binding(nameof(DocumentDetailsPageViewModel.IsEdit)));
+            entryEndDate.SetBinding(IsVisibleProperty, new Binding(nameof(AssignmentDetailsPageViewModel.IsEdit)));
             entryEndDate.BindingContext = BindingContext;
             entryEndDate.Effects.Add(new RemoveEntryLineEffect());
             entryEndDate.Effects.Add(new RemoveBorderEffect());
@@ -411,7 +411,7 @@ namespace RalraTix.Controls
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 TextColor = Color.Transparent
             };
-            datepickerEndDate.SetBinding(IsVisibleProperty, new Binding(nameof(DocumentDetailsPageViewModel.IsEdit)));
+            datepickerEndDate.SetBinding(IsVisibleProperty, new Binding(nameof(AssignmentDetailsPageViewModel.IsEdit)));
             datepickerEndDate.BindingContext = BindingContext;
             datepickerEndDate.Effects.Add(new RemoveEntryLineEffect());
             datepickerEndDate.Effects.Add(new RemoveBorderEffect());
@@ -432,7 +432,7 @@ namespace RalraTix.Controls
 
             };
             labelViewEndDate.SetBinding(IsVisibleProperty,
-                new Binding(nameof(DocumentDetailsPageViewModel.IsEdit), converter: new InverseBooleanConverter()));
+                new Binding(nameof(AssignmentDetailsPageViewModel.IsEdit), converter: new InverseBooleanConverter()));
             labelViewEndDate.BindingContext = BindingContext;
             labelViewEndDate.SetValue(Grid.RowProperty, rowIndex);
             labelViewEndDate.SetValue(Grid.ColumnProperty, 4);
@@ -477,7 +477,7 @@ namespace RalraTix.Controls
                 VerticalOptions = LayoutOptions.End,
                 Margin = margin
             };
-            boxViewStart.SetBinding(IsVisibleProperty, new Binding(nameof(DocumentDetailsPageViewModel.IsEdit)));
+            boxViewStart.SetBinding(IsVisibleProperty, new Binding(nameof(AssignmentDetailsPageViewModel.IsEdit)));
             boxViewStart.BindingContext = BindingContext;
             boxViewStart.SetValue(Grid.RowProperty, rowIndex);
             boxViewStart.SetValue(Grid.ColumnProperty, 2);
@@ -491,7 +491,7 @@ namespace RalraTix.Controls
                 Keyboard = Keyboard.Plain,
                 Style = (Style)Resources["FieldValueEntryStyle"]
             };
-            entryStartDate.SetBinding(IsVisibleProperty, new Binding(nameof(DocumentDetailsPageViewModel.IsEdit)));
+            entryStartDate.SetBinding(IsVisibleProperty, new Binding(nameof(AssignmentDetailsPageViewModel.IsEdit)));
             entryStartDate.BindingContext = BindingContext;
             entryStartDate.Effects.Add(new RemoveEntryLineEffect());
             entryStartDate.Effects.Add(new RemoveBorderEffect());
@@ -507,7 +507,7 @@ namespace RalraTix.Controls
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 TextColor = Color.Transparent
             };
-            datepickerStartDate.SetBinding(IsVisibleProperty, new Binding(nameof(DocumentDetailsPageViewModel.IsEdit)));
+            datepickerStartDate.SetBinding(IsVisibleProperty, new Binding(nameof(AssignmentDetailsPageViewModel.IsEdit)));
             datepickerStartDate.BindingContext = BindingContext;
             datepickerStartDate.Effects.Add(new RemoveEntryLineEffect());
             datepickerStartDate.Effects.Add(new RemoveBorderEffect());
@@ -528,7 +528,7 @@ namespace RalraTix.Controls
 
             };
             labelViewStartDate.SetBinding(IsVisibleProperty,
-                new Binding(nameof(DocumentDetailsPageViewModel.IsEdit), converter: new InverseBooleanConverter()));
+                new Binding(nameof(AssignmentDetailsPageViewModel.IsEdit), converter: new InverseBooleanConverter()));
             labelViewStartDate.BindingContext = BindingContext;
             
             labelViewStartDate.SetValue(Grid.RowProperty, rowIndex);
@@ -607,7 +607,7 @@ namespace RalraTix.Controls
                     break;
             }
 
-            boxViewRankName.SetBinding(IsVisibleProperty, new Binding(nameof(DocumentDetailsPageViewModel.IsEdit)));
+            boxViewRankName.SetBinding(IsVisibleProperty, new Binding(nameof(AssignmentDetailsPageViewModel.IsEdit)));
             boxViewRankName.BindingContext = BindingContext;
             boxViewRankName.SetValue(Grid.RowProperty, rowIndex);
             boxViewRankName.SetValue(Grid.ColumnProperty, 0);
@@ -623,7 +623,7 @@ namespace RalraTix.Controls
                 BindingContext = BindingContext,
                 Style = (Style)Resources["FieldValueEntryStyle"]
             };
-            entryRankName.SetBinding(IsVisibleProperty, new Binding(nameof(DocumentDetailsPageViewModel.IsEdit)));
+            entryRankName.SetBinding(IsVisibleProperty, new Binding(nameof(AssignmentDetailsPageViewModel.IsEdit)));
 
             entryRankName.Effects.Add(new RemoveEntryLineEffect());
             entryRankName.Effects.Add(new RemoveBorderEffect());
@@ -643,7 +643,7 @@ namespace RalraTix.Controls
 
             };
             labelViewRankName.SetBinding(IsVisibleProperty,
-                new Binding(nameof(DocumentDetailsPageViewModel.IsEdit), converter: new InverseBooleanConverter()));
+                new Binding(nameof(AssignmentDetailsPageViewModel.IsEdit), converter: new InverseBooleanConverter()));
             labelViewRankName.BindingContext = BindingContext;
             labelViewRankName.SetValue(Grid.RowProperty, rowIndex);
             labelViewRankName.SetValue(Grid.ColumnProperty, 0);
