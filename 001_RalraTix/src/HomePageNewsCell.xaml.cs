@@ -15,11 +15,11 @@ namespace RalraTix
 
         private void TapGestureRecognizer_OnTapped(object sender, EventArgs e)
         {
-            var htmlWebViewSource = BindingContext as NewsItemViewModel;
+            var newsItem = BindingContext as NewsItemViewModel;
             // Items without a link ignore the tap.
-            if (!string.IsNullOrEmpty(htmlWebViewSource.LinkedUrl))
+            if (!string.IsNullOrEmpty(newsItem.LinkedUrl))
             {
-                Device.OpenUri(new Uri(htmlWebViewSource.LinkedUrl));
+                Device.OpenUri(new Uri(newsItem.LinkedUrl));
             }
         }
 	}

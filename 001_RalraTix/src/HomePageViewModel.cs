@@ -249,11 +249,11 @@ namespace RalraTix
                 await _navigationService.NavigateAsync("ProfilePage");
                 _userDialogs.HideLoading();
             }
-            catch (Exception o)
+            catch (Exception ex)
             {
                 _userDialogs.HideLoading();
-                await _pageDialogService.DisplayAlertAsync("Warning", o.Message, "OK");
-                _logger.LogAction(o, LogType.Exception);
+                await _pageDialogService.DisplayAlertAsync("Warning", ex.Message, "OK");
+                _logger.LogAction(ex, LogType.Exception);
             }
         });
         #endregion
@@ -362,11 +362,11 @@ namespace RalraTix
                 ((HomeAccordionViewModel)_newsSection).ItemClicked();
                 _userDialogs.HideLoading();
             }
-            catch (Exception o)
+            catch (Exception ex)
             {
                 _userDialogs.HideLoading();
-                await _pageDialogService.DisplayAlertAsync("Warning", o.Message, "OK");
-                _logger.LogAction(o, LogType.Exception);
+                await _pageDialogService.DisplayAlertAsync("Warning", ex.Message, "OK");
+                _logger.LogAction(ex, LogType.Exception);
             }
         }
 

@@ -20,17 +20,17 @@ namespace RalraTix.Controls
         /// <summary>
         /// Plain field, not a bindable property, so FrontColor cannot be the target of a binding.
         /// </summary>
-        private Color ayy = Color.FromHex("#F5C833");
+        private Color _frontColor = Color.FromHex("#F5C833");
         public Color FrontColor
         {
-            get { return ayy; }
+            get { return _frontColor; }
             // The new colour is stored and given to the fill BoxView, which repaints the bar.
             set
             {
-                if (Equals(ayy, value))
+                if (Equals(_frontColor, value))
                     return;
 
-                ayy = value;
+                _frontColor = value;
                 _progressBoxView.Color = value;
                 OnPropertyChanged(nameof(FrontColor));
             }

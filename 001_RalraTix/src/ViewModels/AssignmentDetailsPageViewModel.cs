@@ -525,15 +525,15 @@ namespace RalraTix.ViewModels
 
         public DelegateCommand<string> IncrementOrDecrementFrequencyCommand => new DelegateCommand<string>(async (value) =>
         {
-            var @int = int.Parse(value);
+            var step = int.Parse(value);
             // -1 decrements only while the unit is above 0, so the floor is 0. Any other number is
             // added as given.
-            if(@int == -1) {
+            if(step == -1) {
                 if (Assignment.RotationalUnitInWeeks > 0) {
-                    Assignment.RotationalUnitInWeeks += @int;
+                    Assignment.RotationalUnitInWeeks += step;
                 }
             } else {
-                Assignment.RotationalUnitInWeeks += @int;
+                Assignment.RotationalUnitInWeeks += step;
             }
             
             // Periods are rebuilt on every change of a rotational assignment.

@@ -117,12 +117,12 @@ namespace RalraTix.ViewModels
                     (await _documentService.PreviewDocument(Document.DocId))
                     .GetData();
                 // Holds the extension, e.g. ".PDF" from "report.PDF"; compared lower-cased below.
-                var fileName = Path.GetExtension(Attachment?.FileName);
-                if (fileName != null)
+                var extension = Path.GetExtension(Attachment?.FileName);
+                if (extension != null)
                 {
                     // Any extension other than .pdf, including an empty one, is treated as an
                     // image.
-                    if ((fileName).ToLower().Equals(".pdf"))
+                    if (extension.ToLower().Equals(".pdf"))
                     {
                         IsImageAttachment = false;
                         if (Attachment.FileContent != null)
