@@ -204,7 +204,7 @@ namespace RalraTix.ViewModels
                 // A LookupId of 0 selects the first template, with vessel type, vessel, rank and
                 // flag. Any other id uses country, location and job title instead, and
                 // ValidateOnSave checks fields to match.
-                AddAssignmentTemplate1IsActive = value.LookupId == 0;
+                AddAssignmentTemplate1IsActive = value.LookupId == (int)AssignmentType.Ship;
             }
         }
 

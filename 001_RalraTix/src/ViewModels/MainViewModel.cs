@@ -352,12 +352,12 @@ namespace RalraTix.ViewModels
                         new Setting
                         {
                             Value = "At Sea",
-                            LookupId = 0
+                            LookupId = (int)AssignmentType.Ship
                         },
                         new Setting
                         {
                             Value = "Assigned to Desk",
-                            LookupId = 1
+                            LookupId = (int)AssignmentType.Corporate
                         }
                     };
                 if (Nationalities == null)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Acr.UserDialogs;
 using Unity;
+using RalraTix.Common.Enums;
 using RalraTix.Common.Interfaces;
 using RalraTix.Common.Models;
 using RalraTix.Infrastructure;
@@ -172,10 +173,10 @@ namespace RalraTix.ViewModels.ProfilePageAccordions
         {
             switch (assignmentType)
             {
-                case 0:
+                case (int)AssignmentType.Ship:
                     return Forms9Patch.ImageSource.FromMultiResource(
                         "RalraTix.Resources.Images.Views.AssignmentListPage.ShipIcon");
-                case 1:
+                case (int)AssignmentType.Corporate:
                     return Forms9Patch.ImageSource.FromMultiResource(
                         "RalraTix.Resources.Images.Views.AssignmentListPage.CorporateIcon");
                 default:
